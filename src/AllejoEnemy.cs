@@ -142,7 +142,7 @@ public class AllejoEnemy : Enemy
 	/// </summary>
 	protected override void NoUserUpdateInput()
 	{
-		if(GetPlayerController().GetPlayerState() == PlayerController.PLAYER_STATES.NORMAL)
+		if(GetPlayerController().GetPlayerState() == PlayerController.PLAYER_STATES.IDLE)
 		{
 			// While idle, the enemy re-rolls every f_baseTimeToChangeAction seconds with blitz
 			// disabled, and dodging is authorized again.

@@ -15,7 +15,7 @@ public class AudioClipPlus
 	/// Prefers the clip's own source and only falls back to the passed one; returns false when the
 	/// clip or both sources are missing.
 	/// </summary>
-	public bool PlaySoundSFX(AudioSource source)
+	public bool PlaySoundSFX(AudioSource source = null)
 	{
 		bool returnValue = false;
 		
@@ -37,7 +37,7 @@ public class AudioClipPlus
 	/// Loops the clip at the stored BGM volume; a later volume change reaches it only through
 	/// AudioClipPlusBehaviour.
 	/// </summary>
-	public bool PlaySoundBGM(AudioSource source)
+	public bool PlaySoundBGM(AudioSource source = null)
 	{
 		bool returnValue = false;
 		

@@ -256,10 +256,10 @@ public class InGameHudController : MonoBehaviour
 		if(StageController.Instance() == null )
 			return;
 
-		PlayerInputKeys p1keys = GlobalInfo.Instance().GetPlayer1InputKeys();
-		PlayerInputKeys p2keys = GlobalInfo.Instance().GetPlayer2InputKeys();
-		PlayerInputKeys p3keys = GlobalInfo.Instance().GetPlayer3InputKeys();
-		PlayerInputKeys p4keys = GlobalInfo.Instance().GetPlayer4InputKeys();
+		UserInputKeys p1keys = GlobalInfo.Instance().GetPlayer1InputKeys();
+		UserInputKeys p2keys = GlobalInfo.Instance().GetPlayer2InputKeys();
+		UserInputKeys p3keys = GlobalInfo.Instance().GetPlayer3InputKeys();
+		UserInputKeys p4keys = GlobalInfo.Instance().GetPlayer4InputKeys();
 
 		// Configure Pause Window
 		if (StageController.Instance().GamePaused())
@@ -619,7 +619,7 @@ public class InGameHudController : MonoBehaviour
 							playerHUDList[i].continueTimeText.text = Mathf.Clamp((int)playerInfo.GetContinueTime(), 0, 99).ToString();
 							playerHUDList[i].continuesLeftText.text = "(" + playerInfo.GetContinues() + ")";
 						}
-						else if (playerInfo.GetPlayerInfoState() == PlayerStageInfo.CURRENT_STATE.NONE)
+						else if (playerInfo.GetPlayerInfoState() == PlayerStageInfo.CURRENT_STATE.OUT_GAME)
 						{
 							DeactivateAllMenus(playerHUDList[i], playerHUDList[i].pressStartWindow);
 							if (!playerHUDList[i].pressStartWindow)
@@ -955,10 +955,10 @@ public class InGameHudController : MonoBehaviour
 		{
 			gameOverCurrentTime -= Time.deltaTime;
 			// if user input or timer = 0
-			PlayerInputKeys p1keys = GlobalInfo.Instance().GetPlayer1InputKeys();
-			PlayerInputKeys p2keys = GlobalInfo.Instance().GetPlayer2InputKeys();
-			PlayerInputKeys p3keys = GlobalInfo.Instance().GetPlayer3InputKeys();
-			PlayerInputKeys p4keys = GlobalInfo.Instance().GetPlayer4InputKeys();
+			UserInputKeys p1keys = GlobalInfo.Instance().GetPlayer1InputKeys();
+			UserInputKeys p2keys = GlobalInfo.Instance().GetPlayer2InputKeys();
+			UserInputKeys p3keys = GlobalInfo.Instance().GetPlayer3InputKeys();
+			UserInputKeys p4keys = GlobalInfo.Instance().GetPlayer4InputKeys();
 			// Any key from any connected player skips the wait.
 			if ((p1keys && p1keys.AnyDown) || (p2keys && p2keys.AnyDown) || (p3keys && p3keys.AnyDown) || (p4keys && p4keys.AnyDown) || gameOverCurrentTime <= 0)
 			{

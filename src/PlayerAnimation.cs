@@ -879,7 +879,7 @@ public class PlayerAnimation : MonoBehaviour
 	/// current frame index falls outside the clip's frames, and then only if lockedAnimation is
 	/// false; a locked clip stays on its last frame until the state changes.
 	/// </summary>
-	public static bool AuthorizePlayAnimation( tk2dSpriteAnimator animator, string animationName, bool lockedAnimation )
+	public static bool AuthorizePlayAnimation( tk2dSpriteAnimator animator, string animationName, bool lockedAnimation = false )
 	{
 		bool bPlayAnim = false;
 

@@ -48,6 +48,7 @@ public class PlayerController : MonoBehaviour {
 		RECOVERY,
 		DEAD,
 		GET_ITEM,			
+		NONE,
 	}
 		
 	public enum CAPTURED_POSITION
@@ -3365,7 +3366,7 @@ public class PlayerController : MonoBehaviour {
 	/// succeeds only when facing the side the hit came from. Any hit cancels this fighter's attack
 	/// and combo chain.
 	/// </summary>
-	public void ReceiveHit(AttackInfo receivedAttackInfo, Vector3 damageOrigin, PlayerController hitMe, bool b_forceHitSuccess)
+	public void ReceiveHit(AttackInfo receivedAttackInfo, Vector3 damageOrigin, PlayerController hitMe, bool b_forceHitSuccess = false)
 	{
 		// impede que o player melta o pula ao receber o hit
 		b_prepareJump = false;

@@ -62,7 +62,7 @@ public class TruckEnvironmentEvent : EnvironmentEventTrigger
 		{
 				if(GlobalInfo.Instance().GetPlayer1InputKeys() != null)
 				{
-						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.HideJoystick();
+						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.HideJoystick(false);
 						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.EnableJumpDialogButton(true);
 				}
 
@@ -84,7 +84,7 @@ public class TruckEnvironmentEvent : EnvironmentEventTrigger
 		{
 				if(GlobalInfo.Instance().GetPlayer1InputKeys() != null)
 				{
-						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.HideJoystick();
+						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.HideJoystick(false);
 
 						GlobalInfo.Instance().GetPlayer1InputKeys().joystick_mobile.EnableJumpDialogButton(false);
 				}

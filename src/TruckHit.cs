@@ -42,7 +42,7 @@ public class TruckHit : MonoBehaviour
 
 				// Only hurtboxes count, and players already stunned or recovering are skipped, so
 				// one contact cannot stack hits.
-				if(info != null && info.enum_colliderType == PlayerColliderInfo.COLLIDER_TYPE.HURTBOX)
+				if(info != null && info.enum_colliderType == PlayerColliderInfo.COLLIDER_TYPE.BODY)
 				{
 						if(info.controller_player.GetPlayerState() != PlayerController.PLAYER_STATES.STUN &&
 						   info.controller_player.GetPlayerState() != PlayerController.PLAYER_STATES.RECOVERY)
