@@ -197,7 +197,7 @@ namespace UnityEngine
 
 	public static class LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Combat_Colliders", "Joystick", "JoystickP2" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Combat_Colliders", "Analogic", "AnalogicOut", "AnalogicP2", "AnalogicOutP2" };
 		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}

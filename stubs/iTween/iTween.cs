@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
 
 	Kind kind;
 	Dictionary<string, object> args;   // keys without case
-	bool configured, started, stopped, paused;
+	bool configured, running, stopped, paused;
 	float duration, delay, elapsed;
 	EaseType ease = EaseType.linear;
 	bool isLocal;
@@ -96,7 +96,7 @@ public class iTween : MonoBehaviour
 	/// <summary>Takes the start value once the delay is over, and the goal from the arguments.</summary>
 	void Begin()
 	{
-		started = true;
+		running = true;
 		from = Current;
 		if (kind == Kind.Shake)
 		{
@@ -127,7 +127,7 @@ public class iTween : MonoBehaviour
 		if (!configured) { Kill(); return; }   // e.g. a copy made by Instantiate
 		if (paused) return;
 		elapsed += Time.deltaTime;
-		if (!started)
+		if (!running)
 		{
 			if (elapsed + 1e-5f < delay) return;
 			elapsed -= delay;
