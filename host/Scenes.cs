@@ -14,6 +14,7 @@ public static partial class Scenes
 			case "Aviso": Aviso(); return true;
 			case "Controles": Controles(); return true;
 			case "MainMenu": MainMenu(); return true;
+			case "Fortaleza_Hud": Stage(); return true;
 			default: return false;
 		}
 	}
@@ -104,9 +105,6 @@ public static partial class Scenes
 		return keys;
 	}
 
-	/// <summary>The selectable characters; their fighters come with the stage.</summary>
-	static void Roster(GlobalInfo info) { }
-
 	// ---- the notice and the controls screen ----
 	static void Aviso()
 	{
@@ -127,10 +125,5 @@ public static partial class Scenes
 			Sprite("Controles", c.transform, "controles");
 			c.sprite = Sprite("Fade", c.transform, "black", 0f);
 		});
-	}
-
-	static void MainMenu()
-	{
-		MainCamera();
 	}
 }
