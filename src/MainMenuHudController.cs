@@ -943,6 +943,19 @@ public class MainMenuHudController : MonoBehaviour
     private int FindIndexAvailable(UserInputKeys playerInput, int currentIndex, int anotherPlayerIndex)
     {
         int newIndex = currentIndex;
+        // A direction looks from the next slot back (Left/Up) or on (Right/Down), wrapping; a join
+        // or a tap looks on from the given slot. Locked slots and the other player's slot are skipped.
+        int count = selectableCharacters.Count;
+        int step = (playerInput.LeftDown || playerInput.UpDown) ? -1 : 1;
+        int first = (step < 0 || playerInput.RightDown || playerInput.DownDown) ? 1 : 0;
+        for (int i = first; i < count; i++)
+        {
+            int index = ((currentIndex + step * i) % count + count) % count;
+            if (selectableCharacters[index].isSelectable && index != anotherPlayerIndex)
+            {
+                return index;
+            }
+        }
 
         return newIndex;
     }

@@ -34,14 +34,14 @@ namespace UnityEngine
 		/// <summary>Clears everything and loads scene 0.</summary>
 		public static void Boot(string firstScene)
 		{
-			foreach (GameObject go in all.ToList()) go.destroyed = true;
+			foreach (GameObject go in all.ToList()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			all.Clear(); pending.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
 			touching.Clear(); Exceptions.Clear();
 			Frame = 0;
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
-			Application.loadedLevelName = null;
+			Application.Reset();
 			Build(firstScene);
 		}
 
