@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static bool buildingPrefab;
 		static bool loading;
 		static readonly List<GameObject> all = new List<GameObject>();
-		static readonly List<Component> pending = new List<Component>();
+		static readonly List<Component> pending = new List<Component>(), prefabParts = new List<Component>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour mb, string name, double at)> invokes = new List<(MonoBehaviour, string, double)>();
 		static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
@@ -42,7 +42,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Application.Reset();
-			Build(firstScene);
+			Build(firstScene, false);
 		}
 
 		/// <summary>Builds objects that stay outside every scene (prefabs): no messages, not found by Find.</summary>
@@ -50,7 +50,13 @@ namespace UnityEngine
 		{
 			bool was = buildingPrefab;
 			buildingPrefab = true;
-			try { return make(); } finally { buildingPrefab = was; }
+			try { return make(); }
+			finally
+			{
+				buildingPrefab = was;
+				foreach (Component c in prefabParts) Deserialize(c, c.GetType(), 0);
+				prefabParts.Clear();
+			}
 		}
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
@@ -150,7 +156,7 @@ namespace UnityEngine
 		// ---- life cycle ----
 		internal static void Added(Component c)
 		{
-			if (c.go.isPrefab) return;
+			if (c.go.isPrefab) { prefabParts.Add(c); return; }
 			if (loading) { pending.Add(c); return; }
 			if (c is MonoBehaviour mb && c.go.activeInHierarchy) Awaken(mb);
 		}
@@ -292,7 +298,7 @@ namespace UnityEngine
 				if (l.op == null)
 					foreach (GameObject go in SceneObjects().ToList())
 						if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
-				Build(l.name);
+				Build(l.name, l.op != null);
 				if (l.op != null) { l.op.isDone = true; l.op.progress = 1f; }
 			}
 		}
@@ -305,7 +311,7 @@ namespace UnityEngine
 			return op;
 		}
 
-		static void Build(string name)
+		static void Build(string name, bool additive)
 		{
 			bool was = loading;
 			loading = true;
@@ -315,13 +321,51 @@ namespace UnityEngine
 			if (!known) Output("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 			else
 			{
-				Application.loadedLevelName = name;
-				Output("[scene] " + name + " loaded");
+				if (!additive) Application.loadedLevelName = name;
+				Output("[scene] " + name + (additive ? " loaded additively" : " loaded"));
 			}
 			var list = pending.ToList();
 			pending.Clear();
+			foreach (Component c in list) Deserialize(c, c.GetType(), 0);
 			foreach (Component c in list)
 				if (c is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy) Awaken(mb);
+		}
+
+		/// <summary>
+		/// What a saved scene or prefab holds: a serialized field the builder left null gets an empty string,
+		/// array or list, or a new instance of its [Serializable] class (filled the same way, a few levels deep).
+		/// </summary>
+		static void Deserialize(object o, Type type, int depth)
+		{
+			if (depth > 6) return;
+			for (Type t = type; t != null && !engineBases.Contains(t) && t != typeof(object); t = t.BaseType)
+			{
+				if (t.Assembly == typeof(Engine).Assembly) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					object v = f.GetValue(o);
+					Type ft = f.FieldType;
+					if (v == null)
+					{
+						if (ft == typeof(string)) v = "";
+						else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+						else if (Serializable(ft)) v = Activator.CreateInstance(ft);
+						if (v != null) f.SetValue(o, v);
+					}
+					if (v != null && Serializable(ft)) Deserialize(v, ft, depth + 1);
+					else if (v is IList items && !(v is Array && ft.GetElementType().IsValueType))
+						foreach (object item in items)
+							if (item != null && Serializable(item.GetType())) Deserialize(item, item.GetType(), depth + 1);
+				}
+			}
+		}
+
+		static bool Serializable(Type t)
+		{
+			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
+				&& !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		// ---- Instantiate ----
