@@ -239,6 +239,9 @@ public class MainMenuHudController : MonoBehaviour
             GlobalInfo.Instance().GetSelectableCharacter(i).SetPlayerSelected(PlayerStageInfo.PLAYER_ID.NONE);
         }
 
+        // Asks the studio's server which bonus characters are available.
+        CheckCharacterServer.GetInstance().RequestCharacters();
+
         canSendInputs = true;
 
             MainMenuSceneCurrentScreen currentScreen = MainMenuSceneCurrentScreen.CharacterSelection;
