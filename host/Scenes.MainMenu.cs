@@ -48,6 +48,8 @@ public static partial class Scenes
 			m.carObject = Obj("CAR_SPRITE", content);
 			m.carSpriteAnimator = Animated("Car", m.carObject.transform, 0f, 0f, Clip("Drive", "car", 2, 8f, Wrap.Loop));
 			m.carSpriteAnimator.playAutomatically = true;
+			tk2dSpriteCollectionData carArt = m.carSpriteAnimator.Sprite.Collection;
+			carArt.spriteDefinitions = new List<tk2dSpriteDefinition>(carArt.spriteDefinitions) { new tk2dSpriteDefinition { name = "car_nodoor" } }.ToArray();
 			m.carPivot_Left = Obj("CarPivot_Left", content, -6f, -2.5f).transform;
 			m.carPivot_Center = Obj("CarPivot_Center", content, 0f, -2.5f).transform;
 			AudioSource car = Add<AudioSource>(m.carObject);
