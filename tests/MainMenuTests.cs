@@ -162,7 +162,8 @@ public class MainMenuTests
 		Assert.Single(Play.Log.FindAll(l => l.Contains("[scene] Fortaleza_Hud loaded")));
 		Assert.Equal(16.95f, GameObject.Find("CAR_SPRITE").transform.position.x, 3);
 		Assert.Null(GameObject.Find("CAR_SPRITE").transform.parent);
-		Assert.Equal(10f, Menu.cam2d.transform.position.x, 3);
+		Assert.Null(GameObject.Find(MainMenuHudController.MAIN_MENU_SCENE_ADDITIVE_ELEMENTS_PARENT_NAME));
+		Assert.NotNull(StageController.Instance());
 		Assert.Equal(Id.PLAYER_1, Info.GetSelectableCharacter(0).GetMasterPlayerId());
 		Assert.Equal(Id.PLAYER_2, Info.GetSelectableCharacter(1).GetMasterPlayerId());
 		Assert.Equal("Izzy", Info.GetSelectableCharacter(1).GetPlayerController().str_name);
