@@ -43,6 +43,48 @@ public static partial class Scenes
 		Area("Ground", MovimentationColliderInfo.COLLIDER_TYPE.GROUND, 26f, -2.1f, 68f, 1.8f);
 		Area("Wall_Barrel", MovimentationColliderInfo.COLLIDER_TYPE.WALL, 9f, -1.6f, 1f, 0.8f);
 		stage.escortEvent_event = Escort(cam);
+		Waves(stage, cam);
+		Items(stage);
+		Street(stage, cam);
+		Props(stage, cam);
+	}
+
+	/// <summary>
+	/// Two waves: the first, started by the escort's end with the escort's enemies already on the street, locks the
+	/// camera where it starts; the second locks it at x 20 once the camera passes there. Each spawns by difficulty.
+	/// </summary>
+	static void Waves(StageController stage, tk2dCamera cam)
+	{
+		InGameHudController hud = stage.hudController_inGameHud;
+		Enemy sujinho = EnemyPrefab(PlayerController.PLAYER_TYPE.SUJINHO), sapo = EnemyPrefab(PlayerController.PLAYER_TYPE.SAPO);
+		Enemy tetinha = EnemyPrefab(PlayerController.PLAYER_TYPE.TETINHA), allejo = EnemyPrefab(PlayerController.PLAYER_TYPE.ALLEJO);
+		Func<string, float, Wave> wave = (name, x) => Add<Wave>(Obj(name, null, x, 0f), w =>
+		{
+			w.check_frustum = NoFrustum();
+			w.go_objectReferenceToLockWave = w.gameObject;
+			w.f_waveLimitRight = 6.4f;
+			w.list_spawPoint.Add(Obj(name + "_SpawnRight", w.transform, 7.5f, -2f));
+			w.list_spawPoint.Add(Obj(name + "_SpawnLeft", w.transform, -7f, -2.4f));
+			w.list_startListeners.Add(Listener(hud, "HideGOArrow"));
+			w.list_endListeners.Add(Listener(hud, "CallGOArrow"));
+			w.list_endListeners.Add(Listener(stage, "WaveEndAddPower"));
+		});
+		EscortEvent escort = stage.escortEvent_event;
+		escort.wave_firstWave = wave("Wave1", 0f);
+		escort.wave_firstWave.check_range = new RangeCheck { b_activeInRangeCheck = false, b_activeOutOfRangeCheck = false };
+		escort.wave_firstWave.list_spawEnemiesEasy.Add(sujinho);
+		escort.wave_firstWave.list_spawEnemiesNormal.AddRange(new[] { sujinho, sapo });
+		escort.wave_firstWave.list_spawEnemiesHard.AddRange(new[] { sujinho, sapo, tetinha });
+		escort.array_easyEnemies = new[] { sapo };
+		escort.array_normalEnemies = new[] { sapo, tetinha };
+		escort.array_hardEnemies = new[] { sapo, tetinha, allejo };
+		escort.array_initialSpawnPoints = new[] { Obj("EscortEnemy1", null, 5f, -1.8f), Obj("EscortEnemy2", null, 5.5f, -2.4f), Obj("EscortEnemy3", null, 6f, -2.8f) };
+
+		Wave second = wave("Wave2", 20f);
+		second.check_range = new RangeCheck { go_elementToEnterInRange = cam.gameObject, f_minRange = -8f, f_maxRange = 40f, b_activeOutOfRangeCheck = false };
+		second.list_spawEnemiesEasy.AddRange(new[] { sujinho, sapo });
+		second.list_spawEnemiesNormal.AddRange(new[] { sujinho, sapo, allejo, tetinha });
+		second.list_spawEnemiesHard.AddRange(new[] { sujinho, sapo, allejo, tetinha, sapo, allejo });
 	}
 
 	/// <summary>A walkable (GROUND) or blocked (WALL) area: a trigger box the fighters' ground references enter.</summary>
