@@ -80,7 +80,7 @@ public class GameHost
 		else go.SendMessage(message);
 	}
 
-	/// <summary>Each active sprite and text with its object's name, position, sprite or text and alpha, then the GUI.</summary>
+	/// <summary>Each active sprite and text (not one whose renderer is off) with its object's name, position, sprite or text and alpha, then the GUI.</summary>
 	public static void PrintScreen()
 	{
 		Engine.Output("screen of " + Application.loadedLevelName + ":");
@@ -92,6 +92,8 @@ public class GameHost
 		var lines = new System.Collections.Generic.List<string>();
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
 		{
+			Renderer r = go.GetComponent<Renderer>();
+			if (r != null && !r.enabled) continue; // switched off (a blink's dark half): not drawn
 			Vector3 p = go.transform.position;
 			string at = string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00})", p.x, p.y);
 			foreach (tk2dBaseSprite s in go.GetComponents<tk2dBaseSprite>())

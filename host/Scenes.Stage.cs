@@ -41,7 +41,7 @@ public static partial class Scenes
 		stage.hudController_inGameHud = Hud(view);
 
 		Area("Ground", MovimentationColliderInfo.COLLIDER_TYPE.GROUND, 26f, -2.1f, 68f, 1.8f);
-		Area("Wall_Barrel", MovimentationColliderInfo.COLLIDER_TYPE.WALL, 9f, -1.6f, 1f, 0.8f);
+		Area("Wall_Barrel", MovimentationColliderInfo.COLLIDER_TYPE.WALL, 9f, -1.55f, 1f, 0.9f); // up past the ground's top edge: the top lane is blocked too
 		stage.escortEvent_event = Escort(cam);
 		Waves(stage, cam);
 		Items(stage);

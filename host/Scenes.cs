@@ -101,6 +101,8 @@ public static partial class Scenes
 		UserInputKeys keys = Add<UserInputKeys>(Obj("Player" + player + "Input", parent));
 		keys.playerId_id = player == 1 ? PlayerStageInfo.PLAYER_ID.PLAYER_1 : PlayerStageInfo.PLAYER_ID.PLAYER_2;
 		keys.b_enabled = true;
+		// PlayerInput tells a double tap (the same direction twice: a run) from two directions by these codes.
+		keys.key_left = KeyCode.LeftArrow; keys.key_right = KeyCode.RightArrow; keys.key_up = KeyCode.UpArrow; keys.key_down = KeyCode.DownArrow;
 		keys.joystick_mobile = Stick.Build(player);
 		return keys;
 	}
