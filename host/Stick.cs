@@ -9,12 +9,12 @@ public static class Stick
 
 	/// <summary>
 	/// A player's controls: the stick (a knob on its own raycast layer, dragged through DragAndDropObject),
-	/// the buttons under the camera anchors, seen through a controls camera of their own that outlives the scenes.
+	/// the buttons under the camera anchors, half a unit in front of a controls camera of their own that outlives the scenes.
 	/// </summary>
 	public static Joystic_Mobile Build(int player)
 	{
 		string suffix = player == 1 ? "" : "P2";
-		GameObject root = Scenes.Obj("Joystick_P" + player);
+		GameObject root = Scenes.Obj("Joystick_P" + player, null, 0f, 0f, -9.5f);
 		tk2dCamera cam = ControlsCamera();
 		Joystic_Mobile stick = root.AddComponent<Joystic_Mobile>();
 		stick.cam_camera = cam;
