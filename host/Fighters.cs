@@ -34,7 +34,7 @@ public static partial class Scenes
 			("throw", new[] { body, Box("grabAnchor", 0.25f, 0.7f, 0f, 0f, 90f), Box("capture_hit", 0.3f, 0.6f, 0.3f, 0.4f) }),
 			("captured", new[] { body, Box("capturedAnchor", 0f, 0.5f, 0f, 0f) }),
 			("item", new[] { body, Box("item_hand", 0.15f, 0.1f, 0.2f, 0.2f) }),
-			("down", new[] { Box("body", 0f, 0.15f, 0.9f, 0.3f) }),
+			("down", new tk2dSpriteColliderDefinition[0]),
 		};
 		var defs = new List<tk2dSpriteDefinition>();
 		foreach (var p in poses) defs.Add(new tk2dSpriteDefinition { name = p.name, customColliders = p.boxes });
@@ -185,10 +185,12 @@ public static partial class Scenes
 			attackInfo_grabForward = Attack(AttackInfo.ATTACK_TYPE.PUNCH, "throw_forward", 15f, true),
 			attackInfo_grabBack = Attack(AttackInfo.ATTACK_TYPE.PUNCH, "throw_back", 15f, true),
 			attackInfo_special = Attack(AttackInfo.ATTACK_TYPE.SPECIAL, name + "_Special", 50f, true),
-			combos_combos = new Combos { list_combos = { new ComboList { list_attacks = {
-				Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch", 8f), Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch2", 8f),
-				Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch3", 12f, true) } } } },
+			combos_combos = new Combos { list_combos = {
+				new ComboList { list_attacks = { Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch", 8f), Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch2", 8f),
+					Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch3", 12f, true) } },
+				new ComboList { list_attacks = { Attack(AttackInfo.ATTACK_TYPE.PUNCH, "punch", 8f), Attack(AttackInfo.ATTACK_TYPE.KICK, "kick", 10f) } } } },
 		};
+		pc.info_attacks.combos_combos.list_combos[1].list_attacks[1].list_directions.Add(AttackInfo.DIRECTION.FORWARD);
 		pc.info_attacks.attackInfo_special.str_attackVisualEffect = "special_hit";
 		pc.info_movement = new MovementInfo
 		{
