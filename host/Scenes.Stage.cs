@@ -37,6 +37,7 @@ public static partial class Scenes
 		stage.f_specialSoundTransictionTime = 0.5f;
 		stage.f_brokenDoorDelay = 1f;
 		stage.f_initialDelay = 2f;
+		stage.f_decrementTimePercentage = 0.5f;
 		stage.sprAnim_special = SpecialAnimation(view);
 		stage.hudController_inGameHud = Hud(view);
 

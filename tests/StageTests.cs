@@ -73,7 +73,7 @@ public class StageTests
 		host.Command("p2 press Punch");
 		Run(1f);
 		Assert.Null(Shown("DialogBox"));
-		Assert.InRange(Stage.GetStageTime(), 98.8f, 99f);
+		Assert.InRange(Stage.GetStageTime(), Stage.f_stageTime - 1.1f * Stage.f_decrementTimePercentage, Stage.f_stageTime - 0.9f * Stage.f_decrementTimePercentage);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -229,11 +229,11 @@ public class StageTests
 	public void J22_TheTimerCountsDownAndBlinksRedNearItsEnd()
 	{
 		Quiet();
-		float t = Stage.GetStageTime();
+		float t = Stage.GetStageTime(), rate = Stage.f_decrementTimePercentage;
 		Run(5f);
-		Assert.Equal(t - 5f, Stage.GetStageTime(), 1);
+		Assert.Equal(t - 5f * rate, Stage.GetStageTime(), 1);
 		Assert.Equal(Mathf.Ceil(Stage.GetStageTime()).ToString(), Shown("StageTime"));
-		Run(Stage.GetStageTime() - 10.2f);
+		Run((Stage.GetStageTime() - 10.2f) / rate);
 		tk2dTextMesh time = GameObject.Find("StageTime").GetComponent<tk2dTextMesh>();
 		Assert.Equal(Color.white, time.color);
 		Assert.Equal("11", Shown("StageTime"));
@@ -256,7 +256,7 @@ public class StageTests
 	public void AtTheEndOfTheTimerEveryoneIsDroppedWithoutContinuesNobodyJoinsAndTheGameOverFollows()
 	{
 		GameHost host = Quiet();
-		Run(Stage.GetStageTime() + 0.1f);
+		Run(Stage.GetStageTime() / Stage.f_decrementTimePercentage + 0.1f);
 		Assert.Equal(0f, Stage.GetStageTime());
 		Assert.Equal("0", GameObject.Find("StageTime").GetComponent<tk2dTextMesh>().text);
 		Assert.Equal((Slot.GAME_OVER, 0, 0, State.DEAD), (P1.GetPlayerInfoState(), P1.GetLives(), P1.GetContinues(), Fighter.GetPlayerState()));
