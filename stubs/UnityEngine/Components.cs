@@ -291,7 +291,9 @@ namespace UnityEngine
 			try
 			{
 				var u = new Uri(url);
-				HttpResponseMessage r = client.GetAsync(server.TrimEnd('/') + u.PathAndQuery).GetAwaiter().GetResult();
+				var get = new HttpRequestMessage(HttpMethod.Get, server.TrimEnd('/') + u.PathAndQuery);
+				get.Headers.ConnectionClose = true;
+				HttpResponseMessage r = client.SendAsync(get).GetAwaiter().GetResult();
 				text = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 				if (!r.IsSuccessStatusCode) error = ((int)r.StatusCode) + " " + r.ReasonPhrase;
 			}
