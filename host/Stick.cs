@@ -81,21 +81,22 @@ public static class Stick
 
 	/// <summary>
 	/// A finger held on the player's stick and dragged: it comes down on the knob (one frame),
-	/// then moves to the stick's edge in that direction; "none" lifts it.
+	/// then moves to the stick's edge in that direction; "none" lifts it at the centre.
 	/// </summary>
 	public static void Move(int player, string direction)
 	{
 		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
 		Joystic_Mobile stick = keys.joystick_mobile;
 		Camera cam = stick.cam_camera.camera;
+		Vector3 center = stick.go_analogicBase.transform.position;
 		if (direction == "none")
 		{
-			if (fingerDown[player]) Input.SetTouch(player, fingerAt[player], Vector2.zero, TouchPhase.Ended);
+			// The finger lets the knob go back to the centre as it lifts.
+			if (fingerDown[player]) Input.SetTouch(player, cam.WorldToScreenPoint(center), Vector2.zero, TouchPhase.Ended);
 			fingerDown[player] = false;
 			return;
 		}
 		Vector2 dir = Direction(direction);
-		Vector3 center = stick.go_analogicBase.transform.position;
 		if (!fingerDown[player])
 		{
 			fingerAt[player] = cam.WorldToScreenPoint(center);
