@@ -462,11 +462,7 @@ namespace UnityEngine
 		// ---- trigger physics ----
 		static void Triggers()
 		{
-			var boxes = new List<(Collider c, Bounds b)>();
-			foreach (GameObject go in SceneObjects())
-				if (go.activeInHierarchy)
-					foreach (Component comp in go.components)
-						if (comp is Collider col && col.enabled && !col.destroyed) boxes.Add((col, col.bounds));
+			var boxes = Colliders().Select(col => (c: col, b: col.bounds)).ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
