@@ -30,8 +30,8 @@ public static partial class Scenes
 			("walk", new[] { body, area, foot, Box("capture_hand", 0.15f, 0.5f, 0.1f, 0.2f) }),
 			("attack", new[] { body, Box("hit", 0.3f, 0.5f, 0.35f, 0.2f), Box("player_hit", 0.3f, 0.5f, 0.35f, 0.2f), Box("hit_sprite", 0.4f, 0.5f, 0f, 0f) }),
 			("grab", new[] { body, Box("grabAnchor", 0.25f, 0.5f, 0f, 0f) }),
-			("grab_hit", new[] { body, Box("grabAnchor", 0.25f, 0.5f, 0f, 0f), Box("capture_hit", 0.3f, 0.5f, 0.3f, 0.3f) }),
-			("throw", new[] { body, Box("grabAnchor", 0.25f, 0.7f, 0f, 0f, 90f), Box("capture_hit", 0.3f, 0.6f, 0.3f, 0.4f) }),
+			("grab_hit", new[] { body, Box("grabAnchor", 0.25f, 0.5f, 0f, 0f), Box("capture_hit", 0.3f, 0.5f, 0.3f, 0.3f), Box("hit_sprite", 0.4f, 0.5f, 0f, 0f) }),
+			("throw", new[] { body, Box("grabAnchor", 0.25f, 0.7f, 0f, 0f, 90f), Box("capture_hit", 0.3f, 0.6f, 0.3f, 0.4f), Box("hit_sprite", 0.4f, 0.6f, 0f, 0f) }),
 			("captured", new[] { body, Box("capturedAnchor", 0f, 0.5f, 0f, 0f) }),
 			("item", new[] { body, Box("item_hand", 0.15f, 0.1f, 0.2f, 0.2f) }),
 			("down", new tk2dSpriteColliderDefinition[0]),
@@ -111,6 +111,7 @@ public static partial class Scenes
 		{
 			enum_attackType = type, str_attackAnimationName = clip, f_damage = damage, b_forceStun = knockDown, f_stun = 10f,
 			b_shakeCam = knockDown, i_hitPoints = 10, f_timeToDisableCombo = 0.6f,
+			list_voice = { Sound("voice_" + clip) }, list_swipes = { Sound("swipe_" + clip) }, list_hit = { Sound("hit_" + clip) },
 			f_enemyHorizontalVelocityFromReceivedDamage = knockDown ? 1.2f : 0.5f, f_enemyHorizontalDragFromReceivedDamage = 0.1f,
 			f_enemyHorizontalMinDragFromReceivedDamage = 0.02f, f_enemyVerticalVelocityFromReceivedDamage = knockDown ? 2.5f : 0f,
 		};
@@ -148,6 +149,8 @@ public static partial class Scenes
 			a.spr_shadow = Sprite("Shadow", root.transform, "shadow");
 		});
 		foreach (Type t in boxes) pc.list_colliders.Add(Collider(root, pc, t));
+		// switched off until the game places them by the first pose's boxes: a new fighter touches nothing before
+		foreach (PlayerColliderInfo box in pc.list_colliders) box.gameObject.SetActive(false);
 		pc.collider_groundReference = Collider(root, pc, Type.GROUND_REFERENCE);
 		pc.collider_groundReference.collider_boxCollider.size = new Vector3(0.2f, 0.05f, 1f);
 		for (int i = 0; i < 2; i++)
@@ -158,6 +161,12 @@ public static partial class Scenes
 			pc.list_hitSprites.Add(spark);
 		}
 		pc.f_hitSpriteTime = 0.1f;
+		pc.audioS_audioSource = root.AddComponent<AudioSource>();
+		pc.info_audio = new AudioInfo
+		{
+			list_land = { Sound("land") }, list_jump = { Sound("jump") }, list_getFood = { Sound("get_food") },
+			list_getPoints = { Sound("get_points") }, list_death = { Sound("death") }, list_receiveHit = { Sound("receive_hit") },
+		};
 		pc.info_playerAnchors = new PlayerAnchors { v3_lowerLeftAnchor = new Vector3(-0.2f, 0f, 0f), v3_upperRightAnchor = new Vector3(0.2f, 0.9f, 0f), v3_centerAnchor = new Vector3(0f, 0.45f, 0f) };
 		pc.info_basicAnimations = new BasicAnimations
 		{

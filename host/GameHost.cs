@@ -8,7 +8,8 @@ using UnityEngine;
 public class GameHost
 {
 	static readonly string[] buttons = { "Punch", "Kick", "Jump", "Special", "Start" };
-	public bool Quit { get; private set; }
+	/// <summary>True once the game has quit (the typed quit or its own Application.Quit): the program ends.</summary>
+	public bool Quit { get { return Application.HasQuit; } }
 
 	public GameHost(Action<string> output)
 	{
@@ -36,12 +37,12 @@ public class GameHost
 				case "key": Input.PressKey(Key(arg)); Engine.Step(); Input.ReleaseKey(Key(arg)); break;
 				case "hold": if (IsButton(arg)) Button(player, arg, "DownBtn"); else Input.PressKey(Key(arg)); break;
 				case "release": if (IsButton(arg)) Button(player, arg, "UpBtn"); else Input.ReleaseKey(Key(arg)); break;
-				case "press": Button(player, arg, "DownBtn"); Engine.Step(); Button(player, arg, "UpBtn"); break;
+				case "press": if (Button(player, arg, "DownBtn")) { Engine.Step(); Button(player, arg, "UpBtn"); } break;
 				case "tap": Tap(new Vector2(Num(w[1]), Num(w[2]))); break;
 				case "stick": Stick.Move(player, arg); break;
 				case "send": Send(arg, w[2]); break;
 				case "screen": PrintScreen(); break;
-				case "quit": Application.Quit(); Quit = true; break;
+				case "quit": Application.Quit(); break;
 				default: Engine.Output("unknown command: " + line.Trim()); break;
 			}
 		}
@@ -55,12 +56,19 @@ public class GameHost
 	static bool IsButton(string name) { return buttons.Contains(name); }
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
 
-	static void Button(int player, string name, string suffix)
+	/// <summary>A finger on a player's on-screen button; false, and nothing touched, while the game hides that player's controls.</summary>
+	static bool Button(int player, string name, string suffix)
 	{
 		if (!IsButton(name)) throw new ArgumentException(name);
 		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
 		Joystic_Mobile stick = keys.joystick_mobile;
+		if (!stick.gameObject.activeInHierarchy)
+		{
+			Engine.Output("player " + player + "'s controls are hidden: " + name + " can't be touched");
+			return false;
+		}
 		typeof(Joystic_Mobile).GetMethod(name + suffix).Invoke(stick, null);
+		return true;
 	}
 
 	/// <summary>Mouse button 0 and a touch at that screen point, released the next frame.</summary>
@@ -80,7 +88,7 @@ public class GameHost
 		else go.SendMessage(message);
 	}
 
-	/// <summary>Each active sprite and text (not one whose renderer is off) with its object's name, position, sprite or text and alpha, then the GUI.</summary>
+	/// <summary>Each active sprite and text (not one whose renderer is off) with its object's name, position, sprite or text and alpha, each sound playing, then the GUI.</summary>
 	public static void PrintScreen()
 	{
 		Engine.Output("screen of " + Application.loadedLevelName + ":");
@@ -103,6 +111,9 @@ public class GameHost
 				if (t.enabled)
 					lines.Add(string.Format(CultureInfo.InvariantCulture, "text {0} at {1} \"{2}\" alpha {3:0.00}", go.name, at, t.text, t.color.a));
 		}
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			foreach (var (clip, volume) in a.Sounding())
+				lines.Add(string.Format(CultureInfo.InvariantCulture, "sound {0} \"{1}\" volume {2:0.00}", a.gameObject.name, clip.name, volume));
 		lines.AddRange(GUI.Drawn);
 		return lines.ToArray();
 	}

@@ -54,8 +54,9 @@ public static partial class Scenes
 			m.carPivot_Center = Obj("CarPivot_Center", content, 0f, -2.5f).transform;
 			AudioSource car = Add<AudioSource>(m.carObject);
 			m.hudSFXControl_CarLoop = Music(m.carObject, "car_loop", car);
-			m.hudSFXControl_CarFail = Sound("car_fail", car);
-			m.hudSFXControl_CarExplode = Sound("car_explode", car);
+			AudioSource carSfx = Add<AudioSource>(m.carObject); // the engine loop's source follows the BGM option
+			m.hudSFXControl_CarFail = Sound("car_fail", carSfx);
+			m.hudSFXControl_CarExplode = Sound("car_explode", carSfx);
 			m.parallaxBG_01 = Sprite("Parallax_01", content, "parallax", 1f, 0f, 0f).gameObject;
 			m.parallaxBG_02 = Sprite("Parallax_02", content, "parallax", 1f, 9.6f, 0f).gameObject;
 			m.parallaxResetPositionX = -9.6f;

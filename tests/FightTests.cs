@@ -32,7 +32,7 @@ public class FightTests : IDisposable
 		Play.Run(1.5f);
 		GlobalInfo.Instance().SetGameDifficulty(difficulty);
 		if (chances != null) chances((T)Scenes.EnemyPrefab(kind));
-		foreach (string c in new[] { "tap 640 360", "run 4", "press Start", "run 0.5", "press Punch", "run 24" }) host.Command(c);
+		foreach (string c in new[] { "tap 640 360", "run 4", "send MainMenuHudController OnTouchStartBtn", "run 0.5", "send MainMenuHudController OnTouchCharacterJuras", "run 24" }) host.Command(c);
 		Until(() => GameObject.Find("DialogBox") != null, 5f);
 		Press("Punch");
 		Play.Run(0.3f);

@@ -41,11 +41,11 @@ public class MainMenuTests
 		Play.Run(0.1f);
 	}
 
-	/// <summary>Player 1 joins on slot 0 from the menu, player 2 with Start.</summary>
+	/// <summary>Player 1 joins on slot 0 from the menu's touch item (the game hides player 1's controls on the menus), player 2 with Start.</summary>
 	static GameHost ToSelectionWithTwoPlayers()
 	{
 		GameHost host = ToMainMenu();
-		host.Command("press Start");
+		host.Command("send MainMenuHudController OnTouchStartBtn");
 		Play.Run(0.5f);
 		host.Command("p2 press Start");
 		return host;
@@ -87,10 +87,10 @@ public class MainMenuTests
 		Send(host, "OnTouchInstructionsBtn");
 		Assert.Null(GameObject.Find("MainMenuPanel"));
 		Assert.NotNull(GameObject.Find("Controls"));
-		host.Command("press Jump");
+		host.Command("key Escape");
 		Send(host, "OnTouchCreditsBtn");
 		Play.Run(6.5f);
-		host.Command("press Punch");
+		host.Command("p2 press Punch");
 		Assert.Contains(Play.Log, l => l.EndsWith("[application] open URL http://game.example/jogo"));
 		host.Command("tap 100 100");
 		Send(host, "OnTouchExitBtn");
@@ -151,8 +151,8 @@ public class MainMenuTests
 	public void J8_WhenEveryoneIsReadyTheStageLoadsBehindTheCarAndCameraWithTheChosenFighters()
 	{
 		GameHost host = ToSelectionWithTwoPlayers();
-		host.Command("press Punch");
 		host.Command("p2 press Punch");
+		host.Command("send MainMenuHudController OnTouchCharacterJuras");
 		Play.Run(1.5f);
 		Assert.True(GameObject.Find("Slot_Juras").transform.position.x < -3f);
 		Play.Run(8.5f);
@@ -184,7 +184,7 @@ public class MainMenuTests
 		Assert.Null(GameObject.Find("Konami_Text"));
 
 		host = ToMainMenu(prefs);
-		host.Command("press Start");
+		host.Command("send MainMenuHudController OnTouchStartBtn");
 		Play.Run(0.5f);
 		Assert.True(Menu.selectableCharacters[5].isSelectable);
 		Assert.NotNull(GameObject.Find("Mah_Preview"));

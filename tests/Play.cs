@@ -49,10 +49,10 @@ public static class Play
 		Run(1.5f);
 		host.Command("tap 640 360");
 		Run(4f);
-		host.Command("press Start");
+		host.Command("send MainMenuHudController OnTouchStartBtn"); // player 1's controls are hidden on the menus
 		Run(0.5f);
 		if (twoPlayers) { host.Command("p2 press Start"); host.Command("p2 press Punch"); }
-		host.Command("press Punch");
+		host.Command("send MainMenuHudController OnTouchCharacterJuras");
 		for (int i = 0; i < 3000 && !Log.Exists(l => l.EndsWith("[scene] Fortaleza_Hud loaded additively")); i++) Engine.Step();
 		return host;
 	}

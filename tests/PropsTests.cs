@@ -13,7 +13,7 @@ public class PropsTests
 	static GameHost ToChosen()
 	{
 		GameHost host = Play.Start();
-		foreach (string c in new[] { "run 14", "send InputHudController GenericConfirmButton", "run 1.5", "tap 640 360", "run 4", "press Start", "run 0.5", "press Punch" })
+		foreach (string c in new[] { "run 14", "send InputHudController GenericConfirmButton", "run 1.5", "tap 640 360", "run 4", "send MainMenuHudController OnTouchStartBtn", "run 0.5", "send MainMenuHudController OnTouchCharacterJuras" })
 			host.Command(c);
 		return host;
 	}

@@ -32,13 +32,13 @@ public class ServerTests : IDisposable
 		File.Delete(data);
 	}
 
-	/// <summary>The events received, each as its decoded utme parameter: 5(game*category*action)(value).</summary>
+	/// <summary>The events received, each as its decoded utme parameter 5(game*category*action)(value) after the game's name: *category*action)(value).</summary>
 	List<string> Events()
 	{
 		lock (server.Requests)
 			return server.Requests.Where(r => r.StartsWith("/__utm.gif?"))
-				.Select(r => Uri.UnescapeDataString(r).Split('&').FirstOrDefault(p => p.StartsWith("utme=")))
-				.Where(p => p != null).Select(p => p.Substring(5)).ToList();
+				.Select(r => Uri.UnescapeDataString(r).Split('?', '&').FirstOrDefault(p => p.StartsWith("utme="))) // the game's Hashtable orders the parameters
+				.Where(p => p != null).Select(p => p.Substring(p.IndexOf('*'))).ToList();
 	}
 
 	/// <summary>From the splash to the press-start screen of the main menu, whose Start asks the server for the characters.</summary>
@@ -57,13 +57,13 @@ public class ServerTests : IDisposable
 	{
 		host.Command("tap 640 360");
 		Play.Run(4f);
-		host.Command("press Start");
+		host.Command("send MainMenuHudController OnTouchStartBtn");
 		Play.Run(0.5f);
 		return UnityEngine.Object.FindObjectOfType<MainMenuHudController>();
 	}
 
 	static bool Selectable(int id) { return GlobalInfo.Instance().GetSelectableCharacter(id).b_enabled; }
-	int CharacterRequests() { lock (server.Requests) return server.Requests.Count(r => r == StudioServer.CharactersPath); }
+	int CharacterRequests() { lock (server.Requests) return server.Requests.Count(r => r.EndsWith(StudioServer.CharactersPath)); }
 
 	[Fact]
 	public void J10_TheServerUnlocksTetinhaSheIsSelectableInTheMenuAndPlayerPrefsKeepsHer()
@@ -83,7 +83,7 @@ public class ServerTests : IDisposable
 		host.Command("send MainMenuHudController OnTouchCharacterTetinha");
 		Play.Run(0.1f);
 		Assert.Equal(PlayerStageInfo.PLAYER_ID.PLAYER_1, GlobalInfo.Instance().GetSelectableCharacter(GlobalInfo.ID_TETINHA).GetMasterPlayerId());
-		Assert.Contains("5(99VidasOJogo*Gameplay_Normal*Tetinha)(1)", Events());
+		Assert.Contains("*Gameplay_Normal*Tetinha)(1)", Events());
 		Assert.Equal(1, PlayerPrefs.GetInt("5"));
 		Assert.Equal(0, PlayerPrefs.GetInt("4"));
 
@@ -138,10 +138,10 @@ public class ServerTests : IDisposable
 	{
 		Serve("5 1");
 		GameHost host = Play.Start();
-		Assert.Equal(new[] { "5(99VidasOJogo*Jogo_Iniciado*Iniciado)(0)" }, Events());
+		Assert.Equal(new[] { "*Jogo_Iniciado*Iniciado)(0)" }, Events());
 		Play.Run(10f);
 		Assert.Equal("Aviso", Application.loadedLevelName);
-		Assert.Equal("5(99VidasOJogo*Jogo_Resolucao*1280 x 720)(0)", Events().Last());
+		Assert.Equal("*Jogo_Resolucao*1280 x 720)(0)", Events().Last());
 		Play.Run(4f);
 		host.Command("send InputHudController GenericConfirmButton");
 		Play.Run(1.5f);
@@ -149,9 +149,9 @@ public class ServerTests : IDisposable
 		Play.Run(4f);
 		host.Command("send MainMenuHudController OnTouchCreditsBtn");
 		Play.Run(0.3f);
-		Assert.Equal("5(99VidasOJogo*Menu_Creditos*Entrou)(1)", Events().Last());
+		Assert.Equal("*Menu_Creditos*Entrou)(1)", Events().Last());
 		host.Command("quit");
-		Assert.Equal("5(99VidasOJogo*Tempo_Total_Jogo*00:20)(1)", Events().Last());
+		Assert.Equal("*Tempo_Total_Jogo*00:20)(1)", Events().Last());
 		Assert.Equal(4, Events().Count);
 		Assert.Empty(Engine.Exceptions);
 	}

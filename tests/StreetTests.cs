@@ -206,7 +206,7 @@ public class StreetTests : IDisposable
 		string[] menu = { "OnTouchOptionsBtn", "OnTouchSfxVolDec", "OnTouchSfxVolDec", "OnTouchBGMVolDec" };
 		foreach (string line in new[] { "run 14", "send InputHudController GenericConfirmButton", "run 1.5", "tap 640 360", "run 4" }
 			.Concat(menu.SelectMany(m => new[] { "send MainMenuHudController " + m, "run 0.3" }))
-			.Concat(new[] { "key Escape", "run 0.5", "send MainMenuHudController OnTouchStartBtn", "run 0.5", "press Start", "run 0.5", "press Punch" }))
+			.Concat(new[] { "key Escape", "run 0.5", "send MainMenuHudController OnTouchStartBtn", "run 0.5", "send MainMenuHudController OnTouchCharacterJuras" }))
 			host.Command(line);
 		Wait(host, () => Stage != null && Stage.GetStageTime() < Stage.f_stageTime, 60f);
 		Walk(host, () => Truck.GetState() != State.OUT_GAME);

@@ -19,7 +19,7 @@ public class WaveItemTests
 		GameHost host = Play.Start();
 		Do(host, "run 14|send InputHudController GenericConfirmButton|run 1.5|tap 640 360|run 4");
 		GlobalInfo.Instance().SetGameDifficulty(level);
-		Do(host, twoPlayers ? "press Start|run 0.5|p2 press Start|p2 stick right|run 0.2|p2 stick none|press Punch|p2 press Punch|run 19" : "press Start|run 0.5|press Punch|run 19");
+		Do(host, twoPlayers ? "send MainMenuHudController OnTouchStartBtn|run 0.5|p2 press Start|p2 stick right|run 0.2|p2 stick none|p2 press Punch|send MainMenuHudController OnTouchCharacterJuras|run 19" : "send MainMenuHudController OnTouchStartBtn|run 0.5|send MainMenuHudController OnTouchCharacterJuras|run 19");
 		for (int i = 0; i < 20 && S.GetCurrentEnemyList().Count == 0; i++) Do(host, "press Punch|run 0.5");
 		return host;
 	}

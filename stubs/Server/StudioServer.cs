@@ -10,7 +10,8 @@ using System.Text;
 
 public class StudioServer
 {
-	public const string CharactersPath = "/games/99VidasOJogo/manager/game.php";
+	/// <summary>The end of the characters request's path (the game's URL names the game before it).</summary>
+	public const string CharactersPath = "/manager/game.php";
 	/// <summary>Each request received, as its path and query.</summary>
 	public readonly List<string> Requests = new List<string>();
 	public Action<string> Output = Console.WriteLine;
@@ -54,9 +55,10 @@ public class StudioServer
 		lock (Requests) Requests.Add(request);
 		string path = c.Request.Url.AbsolutePath;
 		byte[] body = new byte[0];
-		if (path == CharactersPath) body = Encoding.UTF8.GetBytes(Characters);
+		bool characters = path.EndsWith(CharactersPath);
+		if (characters) body = Encoding.UTF8.GetBytes(Characters);
 		else if (path != "/__utm.gif") c.Response.StatusCode = 404;
-		Output((path == CharactersPath ? "characters " : path == "/__utm.gif" ? "analytics " : "404 ") + request);
+		Output((characters ? "characters " : path == "/__utm.gif" ? "analytics " : "404 ") + request);
 		c.Response.ContentLength64 = body.Length;
 		c.Response.OutputStream.Write(body, 0, body.Length);
 		c.Response.Close();

@@ -207,8 +207,17 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
 		float startedAt = -1f;
-		/// <summary>Every clip started, with its volume: the host prints them.</summary>
+		readonly List<(AudioClip clip, float scale, float at)> shots = new List<(AudioClip, float, float)>();
+		/// <summary>Every clip started, with its volume; the host's screen lists those still sounding.</summary>
 		public static Action<AudioSource, AudioClip, float> Played;
+		/// <summary>What sounds now, with its volume: the clip while it plays, and each one-shot for its length.</summary>
+		public List<(AudioClip clip, float volume)> Sounding()
+		{
+			shots.RemoveAll(s => Time.realtimeSinceStartup - s.at >= s.clip.length);
+			var list = shots.ConvertAll(s => (s.clip, volume * s.scale));
+			if (isPlaying) list.Insert(0, (clip, volume));
+			return list;
+		}
 		public bool isPlaying
 		{
 			get { return startedAt >= 0f && clip != null && (loop || Time.realtimeSinceStartup - startedAt < clip.length); }
@@ -219,7 +228,11 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1f; }
 		public void Pause() { startedAt = -1f; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Played?.Invoke(this, c, volume * volumeScale); }
+		public void PlayOneShot(AudioClip c, float volumeScale)
+		{
+			shots.Add((c, volumeScale, Time.realtimeSinceStartup));
+			Played?.Invoke(this, c, volume * volumeScale);
+		}
 	}
 
 	public class ParticleSystem : Component

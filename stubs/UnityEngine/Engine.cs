@@ -59,7 +59,8 @@ namespace UnityEngine
 			}
 		}
 
-		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
+		/// <summary>Runs n frames, or fewer if the game quits: no frame follows the one that called Application.Quit.</summary>
+		public static void RunFrames(int n) { for (int i = 0; i < n && !Application.HasQuit; i++) Step(); }
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Round(seconds / FrameTime)); }
 
 		/// <summary>One frame: starts, triggers, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame.</summary>
