@@ -35,9 +35,9 @@ public class GameHost
 			{
 				case "run": Engine.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "key": Input.PressKey(Key(arg)); Engine.Step(); Input.ReleaseKey(Key(arg)); break;
-				case "hold": if (IsButton(arg)) Button(player, arg, "DownBtn"); else Input.PressKey(Key(arg)); break;
-				case "release": if (IsButton(arg)) Button(player, arg, "UpBtn"); else Input.ReleaseKey(Key(arg)); break;
-				case "press": if (Button(player, arg, "DownBtn")) { Engine.Step(); Button(player, arg, "UpBtn"); } break;
+				case "hold": if (!IsButton(arg)) Input.PressKey(Key(arg)); else if (Touchable(player, arg)) Button(player, arg, "DownBtn"); break;
+				case "release": if (!IsButton(arg)) Input.ReleaseKey(Key(arg)); else if (Touchable(player, arg)) Button(player, arg, "UpBtn"); break;
+				case "press": if (Touchable(player, arg)) { Button(player, arg, "DownBtn"); Engine.Step(); Button(player, arg, "UpBtn"); } break;
 				case "tap": Tap(new Vector2(Num(w[1]), Num(w[2]))); break;
 				case "stick": Stick.Move(player, arg); break;
 				case "send": Send(arg, w[2]); break;
@@ -56,19 +56,24 @@ public class GameHost
 	static bool IsButton(string name) { return buttons.Contains(name); }
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
 
-	/// <summary>A finger on a player's on-screen button; false, and nothing touched, while the game hides that player's controls.</summary>
-	static bool Button(int player, string name, string suffix)
+	static Joystic_Mobile Controls(int player)
+	{
+		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
+		return keys.joystick_mobile;
+	}
+
+	/// <summary>False, with a line that says so, while the game hides that player's controls: a hidden button can't be touched.</summary>
+	static bool Touchable(int player, string name)
 	{
 		if (!IsButton(name)) throw new ArgumentException(name);
-		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
-		Joystic_Mobile stick = keys.joystick_mobile;
-		if (!stick.gameObject.activeInHierarchy)
-		{
-			Engine.Output("player " + player + "'s controls are hidden: " + name + " can't be touched");
-			return false;
-		}
-		typeof(Joystic_Mobile).GetMethod(name + suffix).Invoke(stick, null);
-		return true;
+		if (Controls(player).gameObject.activeInHierarchy) return true;
+		Engine.Output("player " + player + "'s controls are hidden: " + name + " can't be touched");
+		return false;
+	}
+
+	static void Button(int player, string name, string suffix)
+	{
+		typeof(Joystic_Mobile).GetMethod(name + suffix).Invoke(Controls(player), null);
 	}
 
 	/// <summary>Mouse button 0 and a touch at that screen point, released the next frame.</summary>

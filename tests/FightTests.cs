@@ -76,17 +76,27 @@ public class FightTests : IDisposable
 		Assert.True(Until(() => Life(e) < life, 1f));
 	}
 
+	/// <summary>The spark just shown stands at the pose's hit point, beside the fighter's chest (not where the last one was).</summary>
+	static void SparkAtTheHitPoint()
+	{
+		Vector3 d = P1.list_hitSprites.First(s => s.gameObject.activeSelf).transform.position - P1.transform.position;
+		Assert.InRange(Mathf.Abs(d.x), 0.3f, 0.5f);
+		Assert.InRange(d.y, 0.4f, 0.7f);
+	}
+
 	[Fact]
 	public void J15_KicksLandWithSparksKnockDownAndKillTheEnemyTheHudFollowsAndTheBodyGoes()
 	{
 		Fight();
 		PlayerController sapo = Foe<SapoEnemy>();
+		GlobalInfo.Instance().SetSfxVolume(0.6f);
 		bool sparks = true;
 		for (int k = 1; k <= 5; k++)
 		{
 			Place(sapo, 0.35f);
 			Hit(sapo, "Kick");
 			sparks &= GameObject.Find("HitSpark") != null;
+			if (k == 1) Assert.Contains("sound Juras(Clone) \"hit_kick\" volume 0.60", GameHost.Screenshot());
 			Assert.Equal(50f - 10f * k, Life(sapo));
 			Assert.Equal(k == 5 ? S.DEAD : k == 3 ? S.STUN : S.RECEIVE_DAMAGE, sapo.GetPlayerState());
 		}
@@ -112,12 +122,14 @@ public class FightTests : IDisposable
 		Assert.Same(P1, sapo.GetPlayerWhoCapturedMe());
 		Assert.True(Until(() => P1.GetPlayerState() == S.GRAB, 1f));
 		Hit(sapo, "Punch");
+		SparkAtTheHitPoint();
 		Assert.Equal(44f, Life(sapo));
 		Assert.Equal(S.CAPTURED_HIT, sapo.GetPlayerState());
 		Assert.True(Until(() => P1.GetPlayerState() == S.GRAB, 1f));
 		float x = sapo.transform.position.x;
 		host.Command("stick right");
 		Hit(sapo, "Punch");
+		SparkAtTheHitPoint();
 		host.Command("stick none");
 		Assert.Equal(29f, Life(sapo));
 		Assert.Equal(S.STUN, sapo.GetPlayerState());

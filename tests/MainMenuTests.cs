@@ -100,6 +100,10 @@ public class MainMenuTests
 		Assert.False(Application.HasQuit);
 		Send(host, "OnTouchExitBtn", "OnTouchConfirmExitBtn");
 		Assert.True(Application.HasQuit);
+		Assert.True(host.Quit);
+		int frame = Engine.Frame;
+		Play.Run(1f);
+		Assert.Equal(frame, Engine.Frame);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -136,6 +140,9 @@ public class MainMenuTests
 		GameHost host = ToSelectionWithTwoPlayers();
 		Assert.Equal(MainMenuHudController.MainMenuSceneCurrentScreen.CharacterSelection, Menu.currentScreen);
 		Assert.Equal(new[] { 0, 1 }, new[] { Menu.indexPlayer1, Menu.indexPlayer2 });
+		host.Command("press Punch");
+		Assert.EndsWith("player 1's controls are hidden: Punch can't be touched", Play.Log[Play.Log.Count - 1]);
+		Assert.False(Menu.selectableCharacters[0].ready);
 		Stick2(host, "right");
 		Assert.Equal(2, Menu.indexPlayer2);
 		host.Command("p2 press Punch");

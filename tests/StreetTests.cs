@@ -210,6 +210,7 @@ public class StreetTests : IDisposable
 			host.Command(line);
 		Wait(host, () => Stage != null && Stage.GetStageTime() < Stage.f_stageTime, 60f);
 		Walk(host, () => Truck.GetState() != State.OUT_GAME);
+		Assert.Contains("car_fail 0.60", sounds);
 		Assert.Contains("truck_start 0.60", sounds);
 		Assert.Contains("truck_engine 0.24", sounds);
 		Wait(host, () => Chain("TruckChain").i_currentEventStep == 9);
