@@ -140,6 +140,22 @@ public class FightTests : IDisposable
 	}
 
 	[Fact]
+	public void AFighterJoiningBesideAnEnemyTouchesNothingUntilItsFirstPosePlacesItsBoxes()
+	{
+		Fight();
+		PlayerController sapo = Foe<SapoEnemy>();
+		Assert.True(Until(() => sapo.GetPlayerState() <= S.WALK, 3f));
+		sapo.transform.position = StageController.Instance().go_defaultSpawnPointPlayer2.transform.position + new Vector3(0.3f, 0.5f, 0f);
+		foreach (string c in new[] { "p2 press Start", "run 0.1", "p2 stick right", "run 0.1", "p2 stick none", "p2 press Punch" }) host.Command(c); // Izzy: Juras is player 1's
+		Play.Run(1f);
+		PlayerController izzy = StageController.Instance().GetCurrentPlayerList().Single(p => p != P1);
+		Assert.Equal(50f, Life(sapo));
+		Assert.Null(sapo.GetPlayerWhoCapturedMe());
+		Assert.False(izzy.GetAnyGrabState());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void J17_TheSpecialFreezesEveryoneHidesTheHudPlaysOnTheStageHitsEveryEnemyThenAllGoesOn()
 	{
 		Fight(D.Izzy, false);
