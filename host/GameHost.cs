@@ -56,24 +56,18 @@ public class GameHost
 	static bool IsButton(string name) { return buttons.Contains(name); }
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
 
-	static Joystic_Mobile Controls(int player)
-	{
-		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
-		return keys.joystick_mobile;
-	}
-
 	/// <summary>False, with a line that says so, while the game hides that player's controls: a hidden button can't be touched.</summary>
 	static bool Touchable(int player, string name)
 	{
 		if (!IsButton(name)) throw new ArgumentException(name);
-		if (Controls(player).gameObject.activeInHierarchy) return true;
+		if (Stick.Controls(player).gameObject.activeInHierarchy) return true;
 		Engine.Output("player " + player + "'s controls are hidden: " + name + " can't be touched");
 		return false;
 	}
 
 	static void Button(int player, string name, string suffix)
 	{
-		typeof(Joystic_Mobile).GetMethod(name + suffix).Invoke(Controls(player), null);
+		typeof(Joystic_Mobile).GetMethod(name + suffix).Invoke(Stick.Controls(player), null);
 	}
 
 	/// <summary>Mouse button 0 and a touch at that screen point, released the next frame.</summary>

@@ -85,8 +85,7 @@ public static class Stick
 	/// </summary>
 	public static void Move(int player, string direction)
 	{
-		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
-		Joystic_Mobile stick = keys.joystick_mobile;
+		Joystic_Mobile stick = Controls(player);
 		Camera cam = stick.cam_camera.camera;
 		Vector3 center = stick.go_analogicBase.transform.position;
 		if (direction == "none")
@@ -107,6 +106,13 @@ public static class Stick
 		Vector2 to = cam.WorldToScreenPoint(center + (Vector3)(dir.normalized * stick.f_magnitude));
 		Input.SetTouch(player, to, to - fingerAt[player], TouchPhase.Moved);
 		fingerAt[player] = to;
+	}
+
+	/// <summary>The on-screen controls of player 1 or 2, as GlobalInfo holds them.</summary>
+	public static Joystic_Mobile Controls(int player)
+	{
+		UserInputKeys keys = player == 1 ? GlobalInfo.Instance().GetPlayer1InputKeys() : GlobalInfo.Instance().GetPlayer2InputKeys();
+		return keys.joystick_mobile;
 	}
 
 	static Vector2 Direction(string d)
