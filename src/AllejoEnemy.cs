@@ -113,7 +113,7 @@ public class AllejoEnemy : Enemy
 			{
 				b_makeBlitzAttack = true;
 			}
-			else if(random < bchance + cchance)
+			else if(random < Mathf.Max(bchance, 0) + cchance)
 			{
 				b_makeChangeSideAttack = true;
 			}
@@ -250,13 +250,14 @@ public class AllejoEnemy : Enemy
 		}
 
 		// Any facing flip cancels the run, blocks the next blitz hit until distance is regained,
-		// and re-rolls without blitz.
+		// and re-rolls without blitz, unless it has just passed the target in a change-side attack.
 		if(controller_this.PlayerLookingToRight() != b_rightIsLastDirection)
 		{
 			b_authorizeNextAttack = false;
 			MakeRun = false;
 			controller_this.StopRun();
-			SelectNormalAttack(true, false, true);
+			if(!b_sideChanged)
+				SelectNormalAttack(true, false, true);
 		}
 		b_rightIsLastDirection = controller_this.PlayerLookingToRight();
 

@@ -153,6 +153,8 @@ public class DragAndDropObject : MonoBehaviour {
 						// Recorded every frame so the next move is compared against the current
 						// position.
 						v3_lastObjectPosition = trans_toDrag.position;
+						
+						touchSucceded = true;
 					}
 					
 					// Also runs on the frame a drag ends, so the out offset still updates on

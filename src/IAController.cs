@@ -62,8 +62,7 @@ public class IAController : MonoBehaviour
 				// stays InVoid and is picked up again as new.
 				enemy.SetTarget(CatchNearestTargetOfPoint(enemy.GetPlayerController().transform.position, StageController.Instance().GetCurrentTargetList()));
 			}
-
-			if(enemy.GetTarget() != null)
+			else if(enemy.GetTarget() != null)
 			{
 				if(enemy.InVoid)
 				{

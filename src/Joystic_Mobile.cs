@@ -391,11 +391,11 @@ public class Joystic_Mobile : MonoBehaviour {
         } 
 
 
-        // A zero offset means the knob sits at rest, so the drag hit point is used instead; this
-        // reads ddo_dragAndDrop even when it is null.
+        // A zero offset means the knob sits at rest, so the drag hit point is used instead, when
+        // there is a ddo_dragAndDrop.
         Vector3 v3_pos = this.go_analogicCircle.transform.localPosition;
 
-        if(v3_pos.magnitude == 0) {
+        if(v3_pos.magnitude == 0 && this.ddo_dragAndDrop != null) {
             v3_pos = this.ddo_dragAndDrop.v3_outHit;
         }
 

@@ -22,12 +22,13 @@ public class PlayerColliderInfo : MonoBehaviour
   }
  
   /// <summary>
-  /// Nothing reacts while the game is paused or a special is playing; with no StageController the
-  /// checks are skipped and contacts are processed.
+  /// Nothing but the ground reference reacts while the game is paused or a special is playing, so
+  /// each ground or wall area it leaves was added; with no StageController the checks are skipped
+  /// and contacts are processed.
   /// </summary>
   void OnTriggerEnter(Collider collider) 
   {
-    if (StageController.Instance() != null)
+    if (StageController.Instance() != null && this.enum_colliderType != COLLIDER_TYPE.GROUND_REFERENCE)
     {
       if (StageController.Instance().GamePaused() ||
         StageController.Instance().GetSpecialInAction())

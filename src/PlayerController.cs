@@ -274,8 +274,8 @@ public class PlayerController : MonoBehaviour {
 		// that size, so the position history holds the most recent 10 points.
 		list_lastPosition = new List<Vector2>(i_lastPositionMaxCash);	
 		
-		// Life starts full. The balance file read below can change f_totalLife, but it does not
-		// refill f_life, because f_life is already set here.
+		// Life starts full. The balance file read below can change f_totalLife, and then refills
+		// f_life.
 		f_life = info_life.f_totalLife;
 		
 		if(playerAnim_animation != null)
@@ -301,6 +301,7 @@ public class PlayerController : MonoBehaviour {
 			
 			if(file != null){
 				String str_file = file.ReadToEnd();
+				file.Close();
 
 				if(!string.IsNullOrEmpty(str_file))
 				{
@@ -311,6 +312,7 @@ public class PlayerController : MonoBehaviour {
 					if(output is Hashtable)
 					{ 
 						Balanceamento.FillControllerFromJson((Hashtable)output,this); //Aplica os valores no json
+						f_life = info_life.f_totalLife;
 					}
 				}
 			}
@@ -727,7 +729,7 @@ public class PlayerController : MonoBehaviour {
 		
 		GroundArea lastGround = null;
 		
-		// Walks back through the history. The result comes from the oldest stored position that is
+		// Walks back through the history. The result comes from the newest stored position that is
 		// still on ground (the loop does not reach index 0), limited to that ground.
 		for(int i = list_lastPosition.Count-1; i > 0; i--)
 		{
@@ -735,6 +737,7 @@ public class PlayerController : MonoBehaviour {
 			if(lastGround != null)
 			{
 				validPoint = lastGround.GetLimitPointInsideObject(currentPoint);
+				break;
 			}
 		}
 		

@@ -537,6 +537,8 @@ public class PlayerInput : MonoBehaviour {
         ComboUnlocked = false;
 
         StartDown = false;
+
+        MakeRun = false;
     }
 
 	/// <summary>

@@ -673,7 +673,7 @@ public class SapoEnemy : Enemy
                             }
                             else
                             {
-                                if (_distance.x - f_distanceToMakeJump < 0.0f)
+                                if (_distance.x - f_distanceToMakeJump < 0.0f && _sameLane)
                                 {
                                     JumpDown = true;
                                     b_enableAirMovement = false;
@@ -699,7 +699,7 @@ public class SapoEnemy : Enemy
                             }
                             else
                             {
-                                if (_distance.x + f_distanceToMakeJump > 0.0f)
+                                if (_distance.x + f_distanceToMakeJump > 0.0f && _sameLane)
                                 {
                                     JumpDown = true;
                                     b_enableAirMovement = false;

@@ -95,7 +95,7 @@
          int i_rng = UnityEngine.Random.Range(0, 100);
          if(i_rng < i_bA){
              b_makeBlitzAttack = true;
-         } else if(i_rng < (i_bA + i_gA)){
+         } else if(i_rng < (Mathf.Max(i_bA, 0) + i_gA)){
              b_makeGrabAttack = true;
          }
      }

@@ -636,6 +636,7 @@ public class UserInputKeys : MonoBehaviour
         ComboUnlocked = false;
 
         StartDown = false;
+        StartPressed = false;
 
         AnyDown = false;
     }

@@ -132,6 +132,8 @@ public class PropsTests
 			var life = (System.Collections.Hashtable)((System.Collections.Hashtable)MiniParseJSON.JsonDecode(File.ReadAllText(Path.Combine(dir, "Juras.txt"))))["life"];
 			Assert.Equal("110", life["f_totalLife"].ToString());
 			Assert.Equal("30", life["f_totalStunSupported"].ToString());
+			ToStage();
+			Assert.Equal(110f, StageController.Instance().GetCurrentPlayerList().Single().GetCurrentLife()); // starts with the file's full life
 			Assert.Empty(Engine.Exceptions);
 		});
 	}

@@ -195,6 +195,13 @@ public class StageTests
 		Run(1f);
 		Assert.Equal((Slot.IN_GAME, 3, "Izzy"), (P2.GetPlayerInfoState(), P2.GetLives(), Shown("P2_Name")));
 		Near(-4f, -2.5f, P2.GetCurrentPlayer().transform.position);
+		// Each stick follows its own finger: player 2's drag and lift leave player 1's drag alone
+		host.Command("stick left");
+		Run(0.1f);
+		Stick(host, "right", 0.2f, "p2 ");
+		Assert.Equal(-0.5f, Stick1.go_analogicCircle.transform.localPosition.x, 2);
+		Assert.Equal(State.WALK, Fighter.GetPlayerState());
+		host.Command("stick none");
 		Assert.Empty(Engine.Exceptions);
 	}
 
