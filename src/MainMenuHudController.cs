@@ -261,16 +261,17 @@ public class MainMenuHudController : MonoBehaviour
 
     private void InputControl()
     {
-        // Reset menu outlines for main menu, options and quitConfirmation
-        mainMenuBtnOutline.SetActive(false);
-        quitConfirmationOutline.SetActive(false);
+        // Menu outlines for main menu, options and quitConfirmation: each shows only on its own
+        // screen, the options one on the selected option.
+        mainMenuBtnOutline.SetActive(currentScreen == MainMenuSceneCurrentScreen.MainMenu);
+        quitConfirmationOutline.SetActive(currentScreen == MainMenuSceneCurrentScreen.QuitConfirmation);
         for (int i = 0; i < optionElementOutline.Length; i++)
         {
-            optionElementOutline[i].SetActive(false);
+            optionElementOutline[i].SetActive(currentScreen == MainMenuSceneCurrentScreen.Options && i == optionsCurrentId);
         }
 
         // While a tween or fade sequence owns the screen, no input is read, but the outlines above
-        // still get hidden.
+        // still get set.
         if (!canSendInputs)
         {
             return;
@@ -453,9 +454,9 @@ public class MainMenuHudController : MonoBehaviour
                     }
                 }
 
-                // All joined players are ready, so selection ends. The ready names are joined with
-                // commas, and the trailing comma is removed for the analytics label.
-                if (countReady >= numberPlayersInGame)
+                // Someone is ready and all joined players are ready, so selection ends. The ready names
+                // are joined with commas, and the trailing comma is removed for the analytics label.
+                if (countReady > 0 && countReady >= numberPlayersInGame)
                 {
                     // Remove last ',' if there's one
                     charsDescription = charsDescription.Substring(0, charsDescription.Length - 1);
@@ -878,11 +879,15 @@ public class MainMenuHudController : MonoBehaviour
                 playerIndex = FindIndexAvailable(playerInput, playerIndex, anotherPlayerIndex);
 
                 GameObject outline = UpdateOutlinePosition(playerIndex, player);
-                // On a real move, the previous slot goes back to Idle, and the outline snaps onto
-                // the new slot.
+                // On a real move, the previous slot goes back to Idle (a touch before player one
+                // has joined joins him here), and the outline snaps onto the new slot.
                 if (lastPlayerIndex != playerIndex)
                 {
-                    if (selectableCharacters[lastPlayerIndex].playerPreview != null)
+                    if (lastPlayerIndex == -1)
+                    {
+                        numberPlayersInGame++;
+                    }
+                    else if (selectableCharacters[lastPlayerIndex].playerPreview != null)
                     {
                         selectableCharacters[lastPlayerIndex].playerPreview.Play("Idle");
                     }

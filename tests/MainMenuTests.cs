@@ -211,6 +211,46 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void TheSelectedButtonIsOutlinedOnTheMenuTheOptionsAndTheQuitConfirmation()
+	{
+		GameHost host = ToMainMenu();
+		Play.Run(0.1f);
+		Assert.NotNull(Play.Shown("MainMenu_Outline"));
+		Stick2(host, "down");
+		Assert.NotNull(Play.Shown("MainMenu_Outline"));
+		Assert.Equal(Menu.mainMenuBtns[1].transform.position, GameObject.Find("MainMenu_Outline").transform.position);
+		Send(host, "OnTouchOptionsBtn");
+		Assert.Equal(new[] { "outline_sfx", null }, new[] { Play.Shown("Outline_Sfx"), Play.Shown("Outline_Bgm") });
+		Stick2(host, "down");
+		Assert.Equal(new[] { null, "outline_bgm" }, new[] { Play.Shown("Outline_Sfx"), Play.Shown("Outline_Bgm") });
+		host.Command("key Escape");
+		Send(host, "OnTouchExitBtn");
+		Assert.NotNull(Play.Shown("Quit_Outline"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PlayerOneJoinsByTouchingACharacterAfterPlayerTwoJoinedFromTheMenuAndIsWaitedFor()
+	{
+		GameHost host = ToMainMenu();
+		host.Command("p2 press Start");
+		Play.Run(0.5f);
+		Assert.Equal(new[] { -1, 1 }, new[] { Menu.indexPlayer1, Menu.indexPlayer2 });
+		Send(host, "OnTouchCharacterJuras");
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal(0, Menu.indexPlayer1);
+		host.Command("p2 press Punch");
+		Play.Run(1.5f);
+		Assert.Equal(-3f, GameObject.Find("Slot_Juras").transform.position.x, 3);
+		Send(host, "OnTouchCharacterJuras");
+		Play.Run(13f);
+		Assert.Single(Play.Log.FindAll(l => l.Contains("[scene] Fortaleza_Hud loaded")));
+		Assert.Equal(Id.PLAYER_1, Info.GetSelectableCharacter(0).GetMasterPlayerId());
+		Assert.Equal(Id.PLAYER_2, Info.GetSelectableCharacter(1).GetMasterPlayerId());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void VolumesStopAtTheirEndsAndTheDifficultyWrapsAround()
 	{
 		GameHost host = ToMainMenu();
