@@ -1848,7 +1848,7 @@ public class Balanceamento : MonoBehaviour {
 
 					// Removing an element while iterating shifts the later indices, so the loop
 					// stops at once. The remaining rows simply appear on the next GUI pass.
-					attackInfo.list_directions.Remove (attackInfo.list_directions [i]);
+					attackInfo.list_directions.RemoveAt (i);
 					break;
 				}
 

@@ -1903,8 +1903,8 @@ public class MainMenuHudController : MonoBehaviour
         // The track preview always restarts from the first entry.
         currentBGMPreviewId =0;
 
-        if (optionBGMPreviews.Count > 0 && currentBGMPreviewId > 0 &&
-            currentBGMPreviewId < optionBGMPreviews.Count - 1)
+        if (optionBGMPreviews.Count > 0 && currentBGMPreviewId >= 0 &&
+            currentBGMPreviewId < optionBGMPreviews.Count)
         {
             txt_currentBGMName.text = optionBGMPreviews[currentBGMPreviewId].bgmName;
         }
