@@ -105,9 +105,11 @@ public class AnimationEvent : EventBase {
 	}
 	
 	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num) {
-		// Unsubscribes on the first frame event even if it is not EndEvent, so a later EndEvent is
-		// not seen.
-		sprAnim_animator.AnimationEventTriggered -= new System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>(AnimationTrigger);
+		// Unsubscribes only on the EndEvent frame, so earlier tagged frames leave it listening and a
+		// looping or replayed clip cannot complete the event again.
+		if (clip.GetFrame(num).eventInfo == "EndEvent") {
+			sprAnim_animator.AnimationEventTriggered -= new System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>(AnimationTrigger);
+		}
 		tk2dSpriteAnimationFrame frame = clip.GetFrame(num);
 		if (frame.eventInfo == "EndEvent" && !b_goToNextEventAfterStart) {
 			CompleteEvent();

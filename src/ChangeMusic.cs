@@ -91,8 +91,9 @@ public class ChangeMusic : EnvironmentEventTrigger
         // from that floor.
         audioSource_secondMusic.acp_audioClip.f_volume = f_minSecondMusicVolume;
 
-        // fullTransition ends the loop, testFirst stops fading the first track after it is
-        // stopped, and playSecond makes PlaySoundBGM run only once.
+        // fullTransition ends the loop (in timed mode once testFirst is cleared too), testFirst
+        // stops fading the first track after it is stopped, and playSecond makes PlaySoundBGM
+        // run only once.
         bool fullTransition = false, testFirst = true, playSecond = true;
 
         if (b_transictionForTime)
@@ -104,7 +105,9 @@ public class ChangeMusic : EnvironmentEventTrigger
             f_timeToStartEnableSound = Mathf.Clamp(f_timeToStartEnableSound, 0, f_totalTransictionTime);
             f_timeToEndEnableSound = Mathf.Clamp(f_timeToEndEnableSound, 0, f_timeToEndEnableSound);
 
-            while (!fullTransition)
+            // The loop also waits for the first track to stop, so a second fade that ends first
+            // does not leave it playing.
+            while (!fullTransition || testFirst)
             {
                 f_currentTransictionForTime += Time.deltaTime;
 
@@ -137,10 +140,10 @@ public class ChangeMusic : EnvironmentEventTrigger
 
                         acp_firstMusic.acp_audioClip.f_volume = calc;
 
-                        // Once the remaining fraction drops to the threshold, the track is muted
-                        // and stopped. With the default 0.1, a track at 0.6 stops when it reaches
-                        // about 0.06 rather than fading all the way out.
-                        if (percentageComplete <= f_disableFirstSoundPorcentage)
+                        // Once the remaining fraction drops to the threshold, or the end time is
+                        // reached, the track is muted and stopped. With the default 0.1, a track at
+                        // 0.6 stops when it reaches about 0.06 rather than fading all the way out.
+                        if (percentageComplete <= f_disableFirstSoundPorcentage || objectBase >= end)
                         {
                             testFirst = false;
                             acp_firstMusic.acp_audioClip.f_volume = 0;
@@ -154,7 +157,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                 objectBase = f_currentTransictionForTime;
 
                 // The second fade has no upper time check. Past its end time the fraction exceeds
-                // 1, and the completion test then ends the loop.
+                // 1, and the completion test then holds the volume at the maximum.
                 if (objectBase >= start)
                 {
                     distTotal = Mathf.Abs(end - start);
@@ -185,7 +188,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                     }
 
                     // Reaching the completion fraction snaps the volume to the maximum and ends
-                    // the whole transition. The first track may still be fading at that point.
+                    // the transition once the first track has stopped too.
                     if (percentageComplete >= f_completeSecondSoundPorcentage)
                     {
                         audioSource_secondMusic.acp_audioClip.f_volume = f_maxSecondMusicVolume;
@@ -256,11 +259,12 @@ public class ChangeMusic : EnvironmentEventTrigger
                 start = go_startPointToEnableSecondSound.transform.position.x;
                 end = go_endPointToEnableSecondSound.transform.position.x;
 
-                // The two branches differ only in marker order. Both require the object to be
-                // between the enable markers.
+                // The two branches differ only in marker order. Both require the object to have
+                // passed the start marker; past the end marker the fraction exceeds 1 and the
+                // completion test ends the loop.
                 if (start > end)
                 {
-                    if (objectBase <= start && objectBase >= end)
+                    if (objectBase <= start)
                     {
                         distTotal = Mathf.Abs(end - start);
                         // Measured from the start marker, so the value rises toward 1 as the
@@ -299,7 +303,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                 }
                 else
                 {
-                    if (objectBase >= start && objectBase <= end)
+                    if (objectBase >= start)
                     {
                         distTotal = Mathf.Abs(end - start);
                         distPorcentageReference = Mathf.Abs(objectBase - start);

@@ -47,7 +47,7 @@ public class DialogEvent : EventBase
             {
                 // The skip watcher runs beside the fill. It sets b_dialogComplete, which cuts the
                 // character loop short.
-                StartCoroutine(JumpDialog());
+                StartCoroutine("JumpDialog");
             }
 
             StartCoroutine(FillDialog());
@@ -78,7 +78,7 @@ public class DialogEvent : EventBase
             //start
             if (b_authorizeJumpDialog)
             {
-                StartCoroutine(JumpDialog());
+                StartCoroutine("JumpDialog");
             }
 
             StartCoroutine(FillDialog());
@@ -229,7 +229,7 @@ public class DialogEvent : EventBase
         }
 
         // Also stops the skip watcher if it is still waiting for input.
-        StopAllCoroutines();
+        StopCoroutine("JumpDialog");
         yield return null;
     }
 

@@ -117,11 +117,11 @@ public class MoveEvent : EventBase
           }
         }
 
-        // Each frame moves f_speed units toward the point. Example: with f_speed 0.05 the object
-        // lands within 0.1 of the point, which advances the index. A speed above 0.2 can overshoot
-        // back and forth and never get within 0.1.
+        // Each frame moves f_speed units toward the point, never past it. Example: with f_speed
+        // 0.05 the object lands within 0.1 of the point, which advances the index; a faster one
+        // stops on the point and advances the next frame.
         Vector3 diff = (array_path[index].transform.position - go_objectToMove.transform.position);
-        Vector3 desiredVelocity = diff.normalized * f_speed;
+        Vector3 desiredVelocity = diff.normalized * Mathf.Min(f_speed, diff.magnitude);
         desiredVelocity = desiredVelocity + go_objectToMove.transform.position;
 
         go_objectToMove.transform.position = new Vector3(desiredVelocity.x, desiredVelocity.y, desiredVelocity.z);

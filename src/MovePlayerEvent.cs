@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Drives the player to a target by injecting fake directional input until each axis reaches or
-/// passes the target, then snaps to it exactly.
+/// passes the target, or is blocked short of it, then snaps to it exactly.
 /// </summary>
 public class MovePlayerEvent : EventBase
 {
@@ -105,9 +105,10 @@ public class MovePlayerEvent : EventBase
       float currentX = playerController_controller.transform.position.x;
       float currentY = playerController_controller.transform.position.y;
 
-      // An axis counts as done when the distance grows (overshoot) or matches exactly. The
-      // position is snapped on that axis once, then the axis stops being driven.
-      if (currentDistX > lastDistX || currentX == go_targetPosition.transform.position.x)
+      // An axis counts as done when the distance grows (overshoot), matches exactly, or stays the
+      // same while the player moves on it (blocked). The position is snapped on that axis once,
+      // then the axis stops being driven.
+      if (currentDistX > lastDistX || currentX == go_targetPosition.transform.position.x || (currentDistX == lastDistX && playerController_controller.GetVelocity().x != 0))
       {
         if (testX)
         {
@@ -115,7 +116,7 @@ public class MovePlayerEvent : EventBase
           testX = false;
         }
       }
-      if (currentDistY > lastDistY || currentY == go_targetPosition.transform.position.y)
+      if (currentDistY > lastDistY || currentY == go_targetPosition.transform.position.y || (currentDistY == lastDistY && playerController_controller.GetVelocity().y != 0))
       {
         if (testY)
         {

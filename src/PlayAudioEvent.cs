@@ -90,7 +90,7 @@ public class PlayAudioEvent : EventBase
     {
       StartCoroutine(EndMusic());
     }
-    else if (b_goToNextEventAfterStart)
+    else
     {
       CompleteEvent();
     }

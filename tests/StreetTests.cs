@@ -149,6 +149,27 @@ public class StreetTests : IDisposable
 	}
 
 	[Fact]
+	public void TheIntrosGoOnPastAStoppedFighterADialogsChildAFastPathAnEarlierFrameEventAndASilentHorn()
+	{
+		GameHost host = Play.ToStageLoad();
+		Get<MovePlayerEvent>("MoveP1").go_targetPosition.transform.position = new Vector3(2f, -3.2f, 0f); // below the ground's edge
+		Wait(host, () => Stage.GetStageTime() > 0f && Stage.GetStageTime() < Stage.f_stageTime, 40f);
+		Assert.Equal(GlobalInfo.Instance().GetPlayer1InputKeys(), P1.playerIn_input.keys_userInputKeys);
+		Get<DialogEvent>("Truck_Dialog").list_eventsChildren.Add(new GameObject("Truck_Dialog_Child").AddComponent<DispatcherListenersEvent>());
+		Get<MoveEvent>("Chicken_Run").f_speed = 0.5f;
+		AnimationEvent wave = Get<AnimationEvent>("Driver_Wave");
+		(wave.b_endAnimationsFinishEvent, wave.b_triggerAnimationFinishEvent) = (false, true);
+		tk2dSpriteAnimationFrame[] frames = wave.sprAnim_animator.GetClipByName("Acena").frames;
+		(frames[1].triggerEvent, frames[1].eventInfo, frames[3].triggerEvent, frames[3].eventInfo) = (true, "Mao", true, "EndEvent");
+		PlayAudioEvent horn = Get<PlayAudioEvent>("Truck_Horn");
+		(horn.b_completeEventAudioFinish, horn.audioClipP_audioClip.audioC_audioClip) = (false, null);
+		Walk(host, () => Truck.GetState() != State.OUT_GAME);
+		ExecutionEventsController chain = Chain("TruckChain");
+		foreach (int step in new[] { 1, 2, 5, 6, 11 }) Wait(host, () => chain.i_currentEventStep >= step, 10f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void J28_EachTriggerFiresInViewOrRange()
 	{
 		GameHost host = Play.ToStage();
@@ -267,6 +288,23 @@ public class StreetTests : IDisposable
 		Assert.Equal(0.6f, noite.f_volume, 3);
 		Cam(51f);
 		Assert.Equal(0.6f, noite.f_volume, 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheCrossfadesStopTheFirstTrackWhenTheSecondEndsFirstAndFillPastTheEndMarker()
+	{
+		GameHost host = Play.Start();
+		Do(host, "run 14", "send InputHudController GenericConfirmButton", "run 1.5", "tap 640 360", "run 4", "send MainMenuHudController OnTouchStartBtn", "run 0.5");
+		ChangeMusic selection = Get<ChangeMusic>("ChangeMusic_Sertao");
+		(selection.f_timeToEndEnableSound, selection.f_disableFirstSoundPorcentage) = (1f, 0f); // the second fade ends at 1 s, the first (stopped only at its end) at 2 s
+		Do(host, "send MainMenuHudController OnTouchCharacterJuras", "run 2.5");
+		Assert.Equal((false, true), (Source("BGM").isPlaying, Source("ACPB_SERTAO").isPlaying));
+		Wait(host, () => Stage != null && Stage.GetStageTime() > 0f && Stage.GetStageTime() < Stage.f_stageTime, 60f);
+		Teleport(49.5f);
+		Cam(51.8f);
+		Cam(53.5f); // past the end marker at once
+		Assert.Equal(0.6f, Get<AudioClipPlusBehaviour>("BGM_Noite").acp_audioClip.f_volume, 3);
 		Assert.Empty(Engine.Exceptions);
 	}
 
