@@ -165,7 +165,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                     // fade.
                     distPorcentageReference = Mathf.Abs(objectBase - start);
                     percentageComplete = ((distPorcentageReference * 100) / distTotal) / 100;
-                    var calc = percentageComplete * secondAudioOrinalVolume;
+                    var calc = f_minSecondMusicVolume + percentageComplete * (secondAudioOrinalVolume - f_minSecondMusicVolume);
 
                     // With b_disableReturn the second track's volume can only rise.
                     if (b_disableReturn)
@@ -273,7 +273,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                         percentageComplete = (distPorcentageReference * 100); // (per 100)porcentage 
                         percentageComplete = (percentageComplete / distTotal) / 100;
 
-                        var calc = percentageComplete * secondAudioOrinalVolume;
+                        var calc = f_minSecondMusicVolume + percentageComplete * (secondAudioOrinalVolume - f_minSecondMusicVolume);
 
                         if (b_disableReturn)
                         {
@@ -308,7 +308,7 @@ public class ChangeMusic : EnvironmentEventTrigger
                         distTotal = Mathf.Abs(end - start);
                         distPorcentageReference = Mathf.Abs(objectBase - start);
                         percentageComplete = ((distPorcentageReference * 100) / distTotal) / 100;
-                        var calc = percentageComplete * secondAudioOrinalVolume;
+                        var calc = f_minSecondMusicVolume + percentageComplete * (secondAudioOrinalVolume - f_minSecondMusicVolume);
 
                         if (b_disableReturn)
                         {

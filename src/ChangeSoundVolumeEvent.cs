@@ -27,10 +27,10 @@ public class ChangeSoundVolumeEvent : EventBase
             {
                 StartCoroutine(Volume());
             }
-            else
+            else if (!b_goToNextEventAfterStart)
             {
-                // With no clip the event completes at once. If b_goToNextEventAfterStart is also
-                // set, CompleteEvent runs a second time.
+                // With no clip the event completes at once; with b_goToNextEventAfterStart set,
+                // the completion below is the only one.
                 CompleteEvent();
             }
 
@@ -53,7 +53,7 @@ public class ChangeSoundVolumeEvent : EventBase
             {
                 StartCoroutine(Volume());
             }
-            else
+            else if (!b_goToNextEventAfterStart)
             {
                 CompleteEvent();
             }
@@ -81,9 +81,8 @@ public class ChangeSoundVolumeEvent : EventBase
 
         while (true)
         {
-            // If f_time is 0, the division gives infinity or NaN. The clamp turns infinity into 1,
-            // so the target is set on the first frame.
-            currentPercentage = Mathf.Clamp((currentTime / f_time), 0, 1);
+            // If f_time is 0 or less, the target is set on the first frame.
+            currentPercentage = f_time > 0 ? Mathf.Clamp((currentTime / f_time), 0, 1) : 1;
             currentVolume =  startVolume + (currentPercentage * (f_finalVolume - startVolume));
 
             if (audioClipPB_clip != null)

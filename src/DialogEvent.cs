@@ -40,6 +40,7 @@ public class DialogEvent : EventBase
 
             //init
             txt_dialog.text = string.Empty;
+            b_dialogComplete = false;
             //check if need jump
 
             //start
@@ -73,6 +74,7 @@ public class DialogEvent : EventBase
 
             //init
             txt_dialog.text = string.Empty;
+            b_dialogComplete = false;
             //check if need jump
 
             //start

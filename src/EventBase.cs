@@ -125,8 +125,10 @@ public class EventBase : MonoBehaviour
   /// </summary>
   protected IEnumerator ChildEventsInExecution()
   {
-    // Starts at -1 so the first pass, with zero completed, starts child 0.
+    // Starts at -1 so the first pass, with zero completed, starts child 0; the count of a previous
+    // run is cleared so a replayed step runs its children again.
     int lastCount = -1;
+    i_childrenEventsCompleted = 0;
 
     while (GetChildrenEventsCompleted() < list_eventsChildren.Count)
     {

@@ -184,6 +184,15 @@ public class MoveEvent : EventBase
       {
         yield break;
       }
+
+      if (StageController.Instance() != null)
+      {
+        while (StageController.Instance().GamePaused() || StageController.Instance().GetSpecialInAction())
+        {
+          yield return null;
+        }
+      }
+
       currentTime -= GlobalUtils.GetFrameTime();
       yield return null;
     }

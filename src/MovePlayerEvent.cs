@@ -29,10 +29,10 @@ public class MovePlayerEvent : EventBase
       {
         StartCoroutine(Move());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
-        // Missing references complete immediately. With b_goToNextEventAfterStart also set,
-        // CompleteEvent is called again, and the in-action guard absorbs the second call.
+        // Missing references complete immediately; with b_goToNextEventAfterStart set, the
+        // completion below is the only one.
         CompleteEvent();
       }
 
@@ -54,7 +54,7 @@ public class MovePlayerEvent : EventBase
       {
         StartCoroutine(Move());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
         CompleteEvent();
       }

@@ -25,7 +25,7 @@ public class SpriteAlphaEvent : EventBase
       {
         StartCoroutine(Alpha());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
         CompleteEvent();
       }
@@ -48,7 +48,7 @@ public class SpriteAlphaEvent : EventBase
       {
         StartCoroutine(Alpha());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
         CompleteEvent();
       }

@@ -26,7 +26,7 @@ public class ZoomEvent : EventBase
       {
         StartCoroutine(Zoom());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
         CompleteEvent();
       }
@@ -50,7 +50,7 @@ public class ZoomEvent : EventBase
       {
         StartCoroutine(Zoom());
       }
-      else
+      else if (!b_goToNextEventAfterStart)
       {
         CompleteEvent();
       }
