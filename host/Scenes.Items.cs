@@ -47,8 +47,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A pickup: food gives 30 life, points 500. It lies 8 s, then blinks (0.1 s a blink, about 3 s: the code takes
-	/// one frame off its half second a blink) and goes.
+	/// A pickup: food gives 30 life, points 500. It lies 8 s, then blinks (0.1 s a blink, 3 s) and goes.
 	/// </summary>
 	static ItemCollect Pickup(string name, Transform crate, Kind kind)
 	{
@@ -63,7 +62,7 @@ public static partial class Scenes
 			i.f_vitality = 30f;
 			i.i_points = 500;
 			i.f_startBlinkAtTime = 8f;
-			i.f_timeToKill = 0.5f;
+			i.f_timeToKill = 3f;
 			i.f_blinkTime = 0.1f;
 		});
 	}

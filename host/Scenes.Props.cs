@@ -19,7 +19,7 @@ public static partial class Scenes
 			b.sparks = Add<ParticleSystem>(Obj("Build_Sparks", b.transform, 0f, 0.7f));
 			b.sparks.gameObject.AddComponent<MeshRenderer>();
 			b.lamp = Add<AudioSource>(b.gameObject, a => a.clip = new AudioClip("lamp_break", 0.5f));
-			b.timeToBreak = 1.2f; // Start makes it a deadline of 1.2 to 2.4 times the time since start: 38 to 77 s on the usual path
+			b.timeToBreak = 8.88f; // Start makes it a deadline 8.88 to 17.76 s on from then
 		});
 
 		// the barrel by the wall, sorted once by its foot's height as the fighters are (order 2 a step, lower in front)

@@ -14,10 +14,10 @@ public class GenericBuild : MonoBehaviour
 	{
 		mainCamera = FindObjectOfType<tk2dCamera>();
 		sparks.enableEmission = false ;
-		// Converts the inspector value into an absolute realtime deadline, scaled by a random
-		// factor from 1 to 2 times the current realtime; it is overwritten at Start, so the field
-		// no longer holds the configured value.
-		timeToBreak = (Time.realtimeSinceStartup + (Time.realtimeSinceStartup * Random.value)) * (timeToBreak) ;
+		// Converts the inspector value into an absolute realtime deadline, the current realtime
+		// plus the value scaled by a random factor from 1 to 2; it is overwritten at Start, so the
+		// field no longer holds the configured value.
+		timeToBreak = Time.realtimeSinceStartup + (timeToBreak + (timeToBreak * Random.value)) ;
 		StartCoroutine(Emit());
 	}
 

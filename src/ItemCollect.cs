@@ -110,10 +110,8 @@ public class ItemCollect : MonoBehaviour
 			// the pickup is hidden.
 			spr_sprite.gameObject.SetActive(!spr_sprite.gameObject.activeSelf);
 			
-			// Only one frame's time is taken off per blink, while WaitForSeconds waits
-			// f_blinkTime. So the real lifetime is much longer than f_timeToKill when f_blinkTime
-			// is large.
-			f_currentTimeToDestroy -= GlobalUtils.GetFrameTime();
+			// Each blink takes off the time it waits: f_blinkTime, and at least one frame.
+			f_currentTimeToDestroy -= Mathf.Max(f_blinkTime, GlobalUtils.GetFrameTime());
 
 			yield return new WaitForSeconds(f_blinkTime);
 			

@@ -130,8 +130,8 @@ public class Locadora : MonoBehaviour
 
 			float alpha ;
 			alpha = f_maxIntensity ;
-			// If f_minIntensity is not below f_maxIntensity both loops skip and the coroutine
-			// yields nothing, spinning without returning a frame.
+			// If f_minIntensity is not below f_maxIntensity both loops skip, and only the frame
+			// yielded after them ends the pass.
 			while (alpha > f_minIntensity)
 			{
 				spr_gamesNeon.color = new Color(spr_gamesNeon.color.r, spr_gamesNeon.color.g, spr_gamesNeon.color.b, alpha);
@@ -146,6 +146,7 @@ public class Locadora : MonoBehaviour
 				alpha += 0.02f ;
 				yield return null ;
 			}
+			yield return null ;
 		}
 	}
 }

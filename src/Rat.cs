@@ -40,9 +40,9 @@ public class Rat : EnvironmentEventTrigger
 				}
 			}
 			Vector3 diff = path[index].transform.position - transform.position ;
-			// Moves a full speed step each frame without deltaTime, so it may overshoot a point
-			// and oscillate unless speed is below 0.01.
-			Vector3 desiredVelocity = diff.normalized * speed ;
+			// Moves a speed step each frame without deltaTime, cut short at the point so it never
+			// overshoots it.
+			Vector3 desiredVelocity = diff.normalized * Mathf.Min(speed, diff.magnitude) ;
 			
 			desiredVelocity += transform.position ;
 			transform.position = new Vector3(desiredVelocity.x, desiredVelocity.y, desiredVelocity.z) ;

@@ -40,15 +40,15 @@ public static class Play
 		return null;
 	}
 
-	/// <summary>From the splash through the menu until the stage loads: player 1 picks Juras, with two players player 2 Izzy.</summary>
-	public static GameHost ToStageLoad(bool twoPlayers = false)
+	/// <summary>From the splash through the menu (its seconds there) until the stage loads: player 1 picks Juras, with two players player 2 Izzy.</summary>
+	public static GameHost ToStageLoad(bool twoPlayers = false, float menuSeconds = 4f)
 	{
 		GameHost host = Start();
 		Run(14f);
 		host.Command("send InputHudController GenericConfirmButton");
 		Run(1.5f);
 		host.Command("tap 640 360");
-		Run(4f);
+		Run(menuSeconds);
 		host.Command("send MainMenuHudController OnTouchStartBtn"); // player 1's controls are hidden on the menus
 		Run(0.5f);
 		if (twoPlayers) { host.Command("p2 press Start"); host.Command("p2 press Punch"); }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,17 @@ public class PropsTests
 	}
 
 	[Fact]
+	public void J30_TheLampBreaksItsTimeAfterTheStageLoadsHoweverLongTheGameRanBefore()
+	{
+		Play.ToStageLoad(menuSeconds: 240f);
+		GenericBuild build = Find<GenericBuild>();
+		int frame = 0;
+		while (frame < 60 * 30 && !build.sparks.isPlaying) { Engine.Step(); frame++; }
+		Assert.InRange(frame / 60f, 8.8f, 17.8f);   // its timeToBreak, 8.88 s, times 1 to 2
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void J30_APausedGameFreezesTheSignsAndFlickersUntilItResumes()
 	{
 		GameHost host = ToStage();
@@ -109,6 +121,20 @@ public class PropsTests
 		bool front = Find<Bar>().logoFront.activeSelf;
 		Play.Run(1f);
 		Assert.NotEqual(front, Find<Bar>().logoFront.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public async Task J30_TheVideoStoresGamesNeonLeftAtNoIntensityRangeLetsTheFramesGoOn()
+	{
+		ToStage();
+		Locadora l = Find<Locadora>();
+		l.f_minIntensity = l.f_maxIntensity = 0f;
+		// on a thread of its own, so a frame that never ends fails the test instead of hanging it
+		Task frames = Task.Run(() => Play.Run(2f));
+		bool ended = await Task.WhenAny(frames, Task.Delay(TimeSpan.FromSeconds(10))) == frames;
+		if (!ended) { StageController.Instance().PauseGame(); await Task.WhenAny(frames, Task.Delay(TimeSpan.FromSeconds(5))); }
+		Assert.True(ended);
 		Assert.Empty(Engine.Exceptions);
 	}
 

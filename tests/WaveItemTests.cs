@@ -100,22 +100,22 @@ public class WaveItemTests
 	}
 
 	[Fact]
-	public void APickupLeftLyingBlinksAndThenExpires()
+	public void APickupLeftLyingBlinksForItsKillTimeAndThenExpires()
 	{
 		GameHost host = ToWave1(Level.Normal);
 		ItemContainer crate = ToCrate1(host);
 		ItemCollect item = crate.item_dropItem;
 		Do(host, "press Punch|run 0.6|press Punch|run 0.6|press Punch|run 7.5");
 		Assert.True(item.spr_sprite.gameObject.activeSelf);
-		int shown = 0, hidden = 0;
-		for (int i = 0; i < 60; i++)
+		int shown = 0, hidden = 0, blinking = 0;
+		for (int i = 0; i < 60 * 30 && item != null; i++)
 		{
 			Engine.Step();
-			if (item.spr_sprite.gameObject.activeSelf) shown++; else hidden++;
+			if (item != null && item.spr_sprite.gameObject.activeSelf) shown++; else hidden++;
+			if (hidden > 0) blinking++;
 		}
 		Assert.True(shown > 10 && hidden > 10);
-		Play.Run(3.5f);
-		Assert.True(item == null);
+		Assert.InRange(blinking / 60f, 2.9f, 3.2f);   // its f_timeToKill, at 0.1 s a blink
 		Assert.Empty(Engine.Exceptions);
 	}
 
