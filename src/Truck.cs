@@ -277,10 +277,12 @@ public class Truck : MonoBehaviour
 				}
 
 				// Runs every frame, so a dead player keeps the truck stopped even after the return
-				// logic tries to restart it.
+				// logic tries to restart it; a breakdown, rolling or reached, is left as it is.
 				foreach(PlayerController player in StageController.Instance().GetCurrentPlayerList())
 				{
-						if(player.GetPlayerDead())
+						if(player.GetPlayerDead() &&
+						   enum_currentState != CURRENT_STATE.START_BROKEN &&
+						   enum_currentState != CURRENT_STATE.BROKEN)
 						{
 								Stay();
 						}

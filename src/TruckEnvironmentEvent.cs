@@ -191,18 +191,15 @@ public class TruckEnvironmentEvent : EnvironmentEventTrigger
 												yield break;
 										}
 
-										// The limit comes from the point just reached, while
-										// wave_currentWave is taken from the next point. Each
-										// point's wave must be set unless it is the end point.
+										// The limit and wave_currentWave both come from the point
+										// just reached. Each point's wave must be set unless it is
+										// the end point.
 										f_currentLimitWaveDistanceFromRightReferenceFromCamera =
 												list_brokenPoints[0].wave_wavePoint.GetGlobalRightLimit() - f_limitWaveDistanceFromRightReferenceFromCamera;
 
-										list_brokenPoints.RemoveAt(0);
+										wave_currentWave = list_brokenPoints[0].wave_wavePoint;
 
-										if(list_brokenPoints.Count > 0 && list_brokenPoints[0].wave_wavePoint != null)
-										{
-												wave_currentWave = list_brokenPoints[0].wave_wavePoint;
-										}
+										list_brokenPoints.RemoveAt(0);
 								}
 						}
 

@@ -550,6 +550,8 @@ public class Wave : EnvironmentEventTrigger
 			
 		}
 		
+		// Spawning is over, so distribution may go on even when the list had nothing to spawn.
+		b_authorizeDistributeEnemies = true;
 		yield break;
 	}
 	

@@ -99,8 +99,23 @@ public class StreetTests : IDisposable
 		Walk(host, () => Stage.GetCurrentEnemyList().Count > 0, false);
 		Wait(host, () => sounds.Contains("truck_final_horn 1.00"), 40f);
 		Assert.Equal((true, State.GO_RIGHT), (Truck.transform.position.x > 37.9f, Truck.GetState()));
+		Kill();   // Wave3, the wave in play, is blocked: its last enemy down does not end it
+		Play.Run(1f);
+		Assert.Equal((0, false, 32f), (Stage.GetCurrentEnemyList().Count, Up("GOArrow"), Stage.camControl_camera.GetWaveLimitLeft()));
 		Wait(host, () => Stage.hudController_inGameHud.gameOverWindow.activeSelf, 15f);
 		Assert.True(Truck.transform.position.x > 130f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AFighterLostAsTheTruckBreaksDownLeavesTheBreakdownToEnd()
+	{
+		GameHost host = Play.ToStage();
+		Walk(host, () => Truck.GetState() == State.START_BROKEN);
+		P1.KillPlayer();
+		Play.Run(1f);
+		Assert.Equal(DEAD, P1.GetPlayerState());
+		Assert.Equal((State.BROKEN, 31.0), (Truck.GetState(), Math.Round(Truck.transform.position.x, 2)));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -192,6 +207,18 @@ public class StreetTests : IDisposable
 		Assert.Equal((true, null), (boatOnScreen, boat.transform.parent));
 		Assert.Equal((false, true), (Source("BGM_Ponte").isPlaying, Source("BGM_Noite").isPlaying));
 		Assert.Equal(0.6f, Source("BGM_Noite").volume, 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheRatRunsItsPathAtAnySpeedAndHidesAtItsEnd()
+	{
+		GameHost host = Play.ToStage();
+		GameObject rat = GameObject.Find("Rat");
+		rat.GetComponent<Rat>().speed = 0.1f;   // its last point 15.3 steps from the first
+		Walk(host, () => !rat.activeSelf);
+		Assert.True(CamX < 15f);   // hidden by its own run's end, not by going out of view
+		Assert.True(Vector3.Distance(new Vector3(13f, -1.3f, 0f), rat.transform.position) < 0.01f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -70,6 +70,22 @@ public class WaveItemTests
 	}
 
 	[Fact]
+	public void AWaveWithNothingToSpawnSharesOutItsSceneEnemiesAndEndsWhenTheyAreDead()
+	{
+		GameHost host = Play.ToStageLoad();
+		GameObject.Find("Wave1").GetComponent<Wave>().list_spawEnemiesNormal.Clear();   // the escort's enemies only
+		for (int i = 0; i < 60 && S.GetCurrentEnemyList().Count == 0; i++) Do(host, "press Punch|run 0.5");
+		Play.Run(0.5f);
+		List<Enemy> enemies = S.GetCurrentEnemyList();
+		Assert.Equal(new[] { "Sapo(Clone)", "Tetinha_enemy(Clone)" }, Kinds(enemies));
+		Assert.All(enemies, e => Assert.Same(S.GetCurrentTargetList()[0], e.GetTarget()));
+		foreach (Enemy e in enemies.ToList()) Kill(e);
+		Play.Run(1f);
+		Assert.Equal((true, 0f), (Arrow.activeSelf, Cam.GetWaveLimitRight()));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void J20_ACrateShowsItsDamageBreaksOnTheLastHitAndDropsAnItemThatScoresWhenTaken()
 	{
 		GameHost host = ToWave1(Level.Normal);
