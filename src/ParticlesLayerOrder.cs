@@ -27,7 +27,7 @@ public class ParticlesLayerOrder : MonoBehaviour {
 		{
 			particleSystem_system.renderer.sortingOrder = i_defaulOrder;
 		}
-		if(!string.IsNullOrEmpty(str_layer))
+		if(particleSystem_system != null && !string.IsNullOrEmpty(str_layer))
 		{
 			particleSystem_system.renderer.sortingLayerName = str_layer;
 		}

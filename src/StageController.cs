@@ -248,7 +248,7 @@ public class StageController : MonoBehaviour {
         // Game over is checked only after the start delay. GameOverProcess lets only the first
         // call through, so calling it every frame is harmless.
         if (playerInfo_player1.GetGameOver() && playerInfo_player2.GetGameOver() && !b_disableGameOverTest && b_gameStarted) {
-            GameOver(f_continueTimeBase);
+            GameOver(f_gameOverTimeBase);
         }
     }
     #endregion

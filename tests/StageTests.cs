@@ -273,7 +273,7 @@ public class StageTests
 		host.Command("p2 press Start");
 		Run(0.1f);
 		Assert.Equal((Slot.GAME_OVER, 0f), (P2.GetPlayerInfoState(), Stage.GetStageTime()));
-		Run(7.5f);
+		Run(2.5f);   // the game over's 5 s (f_gameOverTimeBase) from the time-out
 		Assert.Null(Shown("GameOverBG"));
 		Run(0.5f);
 		Assert.NotNull(Shown("GameOverBG"));
