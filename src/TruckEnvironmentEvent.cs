@@ -197,7 +197,10 @@ public class TruckEnvironmentEvent : EnvironmentEventTrigger
 										f_currentLimitWaveDistanceFromRightReferenceFromCamera =
 												list_brokenPoints[0].wave_wavePoint.GetGlobalRightLimit() - f_limitWaveDistanceFromRightReferenceFromCamera;
 
-										wave_currentWave = list_brokenPoints[0].wave_wavePoint;
+										if(list_brokenPoints.Count > 0 && list_brokenPoints[0].wave_wavePoint != null)
+										{
+												wave_currentWave = list_brokenPoints[0].wave_wavePoint;
+										}
 
 										list_brokenPoints.RemoveAt(0);
 								}
