@@ -15,7 +15,7 @@ public class AABBObject
 	Vector2 v2_lastUpperRightPoint 	= new Vector2();
 	
 	/// <summary>
-	/// Not read by any method shown here.
+	/// Not read by any method.
 	/// </summary>
 	float f_margin = 0.01f;
 	
