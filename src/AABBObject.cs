@@ -198,12 +198,10 @@ public class AABBObject
 	{
 		float distUp		= Vector2.Distance(point, new Vector2(point.x, GetUpperRightPoint().y));
 		float distDown		= Vector2.Distance(point, new Vector2(point.x, GetLowerLeftPoint().y));
-		// The names are swapped: distLeft measures to the right edge and distRight to the left
-		// edge. The return points match each distance.
-		float distLeft		= Vector2.Distance(point, new Vector2(GetUpperRightPoint().x, point.y));
-		float distRight		= Vector2.Distance(point, new Vector2(GetLowerLeftPoint().x, point.y));
+		float distRight		= Vector2.Distance(point, new Vector2(GetUpperRightPoint().x, point.y));
+		float distLeft		= Vector2.Distance(point, new Vector2(GetLowerLeftPoint().x, point.y));
 		
-		float dist = Mathf.Min(Mathf.Min(Mathf.Min(distUp, distDown), distLeft), distRight);
+		float dist = Mathf.Min(Mathf.Min(Mathf.Min(distUp, distDown), distRight), distLeft);
 		
 		Vector2 outPoint = point;
 		
@@ -216,7 +214,7 @@ public class AABBObject
 		{
 			outPoint = new Vector2(point.x, GetLowerLeftPoint().y);
 		}
-		else if(dist == distLeft)
+		else if(dist == distRight)
 		{
 			outPoint = new Vector2(GetUpperRightPoint().x, point.y);
 		}
