@@ -40,8 +40,8 @@ public class BasicAnimations
     public string str_stunLoopAnimation;
 
     /// <summary>
-    /// The name suggests this decides whether the stun loop animation repeats. How it is used is
-    /// not shown here.
+    /// When set, a stunned fighter that lands goes on to the stun loop clip on about 60% of
+    /// landings, once its knockdown clip has ended; the stun countdown starts from there.
     /// </summary>
     public bool b_stunAnimationLoop = false;
 
