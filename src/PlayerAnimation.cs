@@ -141,10 +141,10 @@ public class PlayerAnimation : MonoBehaviour
 			if( controller_player.PlayerLookingToRight() )
 			{
 				{
-					float fValue = 0;
+					float fYAngle = 0;
 					spr_player.gameObject.transform.localRotation = Quaternion.Euler( 
 					                                                                 spr_player.gameObject.transform.localRotation.eulerAngles.x, 
-					                                                                 fValue, 
+					                                                                 fYAngle, 
 					                                                                 spr_player.gameObject.transform.localRotation.eulerAngles.z );
 
 					spr_player.gameObject.transform.localPosition = new Vector3( 0, 
@@ -155,7 +155,7 @@ public class PlayerAnimation : MonoBehaviour
 					{
 						sprAnim_especialFrontAnimation.gameObject.transform.localRotation = Quaternion.Euler( 
 						                                                                                     sprAnim_especialFrontAnimation.gameObject.transform.localRotation.eulerAngles.x, 
-						                                                                                     fValue, 
+						                                                                                     fYAngle, 
 						                                                                                     sprAnim_especialFrontAnimation.gameObject.transform.localRotation.eulerAngles.z );
 
 						sprAnim_especialFrontAnimation.gameObject.transform.localPosition = new Vector3( 0, 
@@ -167,10 +167,10 @@ public class PlayerAnimation : MonoBehaviour
 			else
 			{
 				{
-					float fValue = 180;
+					float fYAngle = 180;
 					spr_player.gameObject.transform.localRotation = Quaternion.Euler( 
 					                                                                 spr_player.gameObject.transform.localRotation.eulerAngles.x, 
-					                                                                 fValue, 
+					                                                                 fYAngle, 
 					                                                                 spr_player.gameObject.transform.localRotation.eulerAngles.z );
 
 					spr_player.gameObject.transform.localPosition = new Vector3( f_flipBase, 
@@ -181,7 +181,7 @@ public class PlayerAnimation : MonoBehaviour
 					{
 						sprAnim_especialFrontAnimation.gameObject.transform.localRotation = Quaternion.Euler( 
 						                                                                                     sprAnim_especialFrontAnimation.gameObject.transform.localRotation.eulerAngles.x, 
-						                                                                                     fValue, 
+						                                                                                     fYAngle, 
 						                                                                                     sprAnim_especialFrontAnimation.gameObject.transform.localRotation.eulerAngles.z );
 
 						sprAnim_especialFrontAnimation.gameObject.transform.localPosition = new Vector3( 0, 
