@@ -570,8 +570,7 @@ public class PlayerController : MonoBehaviour {
 				}
 			}
 						
-			// Unity objects that were destroyed compare equal to null, so areas deleted elsewhere
-			// are pruned here too.
+			// Null entries are dropped from both lists.
 			ClearInvilidItemsInAreas();
 		}
 	}
