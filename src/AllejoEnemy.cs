@@ -67,15 +67,15 @@ public class AllejoEnemy : Enemy
 			int bchance = i_blitzAttackChance;
 			int cchance = i_changeSideChance;
 			int nchance = i_normalAttackChance;
-			// Only the points of disabled options are collected here. num counts how many options
+			// Only the points of disabled options are collected here. enabledOptions counts how many options
 			// stay enabled.
 			int exceeding = 0;
-			int num = 3;
+			int enabledOptions = 3;
 
 			if(!enableNormal)
 			{
 				exceeding += nchance;
-				num--;
+				enabledOptions--;
 				// -1 makes the later "if >= 0" skip this option, because a real chance can be 0.
 				nchance = -1;
 			}
@@ -83,28 +83,28 @@ public class AllejoEnemy : Enemy
 			if(!enableBlitz)
 			{
 				exceeding += bchance;
-				num--;
+				enabledOptions--;
 				bchance = -1;
 			}
 
 			if(!enableChangeSide)
 			{
 				exceeding += cchance;
-				num--;
+				enabledOptions--;
 				cchance = -1;
 			}
 
 			// Integer division drops the remainder. For example, blitz 25 disabled with two
 			// enabled gives each +12, and the lost 1 falls into the final else, which is the
 			// normal attack.
-			if(exceeding > 0 && num > 0)
+			if(exceeding > 0 && enabledOptions > 0)
 			{
 				if(nchance >= 0)
-					nchance += exceeding / num;
+					nchance += exceeding / enabledOptions;
 				if(bchance >= 0)
-					bchance += exceeding / num;
+					bchance += exceeding / enabledOptions;
 				if(cchance >= 0)
-					cchance += exceeding / num;
+					cchance += exceeding / enabledOptions;
 			}
 
 			// Range(0,100) on ints returns 0..99, so a chance of 100 always hits and 0 never does.
