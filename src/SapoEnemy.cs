@@ -116,26 +116,26 @@ public class SapoEnemy : Enemy
 
         // The jump and normal attack chances are treated as complementary, so the inspector value
         // of i_normalAttackChance is overwritten every frame with 100 minus the jump chance.
-        int _normalAttackChance = 100 - i_jumpAttackChance;
-        this.i_normalAttackChance = _normalAttackChance;
+        int _remainingChance = 100 - i_jumpAttackChance;
+        this.i_normalAttackChance = _remainingChance;
 
         // The four dodge-reaction chances are normalised every frame so they add up to 100: jump
         // first, then normal attack, then block are each clamped to what remains, and dodge takes
         // the rest. Example: jump 30, normal 50, block 40 gives normal 50, block clamped to 20,
         // dodge 0.
-        _normalAttackChance = 100 - i_jumpAttackChanceInDodge;
-        if (i_normalAttackChanceInDodge > _normalAttackChance)
+        _remainingChance = 100 - i_jumpAttackChanceInDodge;
+        if (i_normalAttackChanceInDodge > _remainingChance)
         {
-            i_normalAttackChanceInDodge = _normalAttackChance;
+            i_normalAttackChanceInDodge = _remainingChance;
         }
-        _normalAttackChance -= i_normalAttackChanceInDodge;
-        if (i_blockChanceInDodge > _normalAttackChance)
+        _remainingChance -= i_normalAttackChanceInDodge;
+        if (i_blockChanceInDodge > _remainingChance)
         {
-            i_blockChanceInDodge = _normalAttackChance;
+            i_blockChanceInDodge = _remainingChance;
         }
-        _normalAttackChance -= i_blockChanceInDodge;
+        _remainingChance -= i_blockChanceInDodge;
 
-        i_dodgeChance = _normalAttackChance;
+        i_dodgeChance = _remainingChance;
 
         // Any direction held over from the previous frame disables the walk test before the inputs
         // are cleared for this frame.
