@@ -81,13 +81,13 @@
          // because both flags stay false.
          if(i_sum > 0 && i_numActives > 0){
              if(i_nA >= 0){
-                 i_nA += (int)(i_sum / i_numActives);
+                 i_nA += i_sum / i_numActives;
              }
              if(i_bA >= 0){
-                 i_bA += (int)(i_sum / i_numActives);
+                 i_bA += i_sum / i_numActives;
              }
              if(i_gA >= 0){
-                 i_gA += (int)(i_sum / i_numActives);
+                 i_gA += i_sum / i_numActives;
              }
          }
          // Roll 0..99: below blitz picks blitz, below blitz+grab picks grab, anything else falls
