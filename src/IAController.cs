@@ -175,17 +175,17 @@ public class IAController : MonoBehaviour
 			}
 			else
 			{
-				Vector3 checklane = enemy.controller_this.transform.position - point;
+				Vector3 offset = enemy.controller_this.transform.position - point;
 				
 				if(nearestEnemy == null)
 				{
 					nearestEnemy = enemy;
-					nearestDistance = checklane.magnitude;
+					nearestDistance = offset.magnitude;
 				}
-				else if(checklane.magnitude < nearestDistance)
+				else if(offset.magnitude < nearestDistance)
 				{
 					nearestEnemy = enemy;
-					nearestDistance = checklane.magnitude;
+					nearestDistance = offset.magnitude;
 				}
 			}
 		}
@@ -201,17 +201,17 @@ public class IAController : MonoBehaviour
 			// Dead players are skipped. If none are alive, this returns null.
 			if(player.controller_target.GetPlayerDead() == false)
 			{
-				Vector3 checklane = player.GetPlayerController().transform.position - point;
+				Vector3 offset = player.GetPlayerController().transform.position - point;
 				
 				if(nearestPlayer == null)
 				{
 					nearestPlayer = player;
-					nearestDistance = checklane.magnitude;
+					nearestDistance = offset.magnitude;
 				}
-				else if(checklane.magnitude < nearestDistance)
+				else if(offset.magnitude < nearestDistance)
 				{
 					nearestPlayer = player;
-					nearestDistance = checklane.magnitude;
+					nearestDistance = offset.magnitude;
 				}
 			}
 		}
