@@ -28,7 +28,7 @@ public class SujinhoEnemy : Enemy
 
     protected override void NoUserUpdateInput()
     {
-        // Unlike the other enemy, the action timer also runs while the enemy is hunting. Each tick
+        // Unlike the other enemies, the action timer also runs while the enemy is hunting. Each tick
         // unlocks a dodge decision and widens the attack range to the max distance.
         if (GetPlayerController().GetPlayerState() == PlayerController.PLAYER_STATES.IDLE ||
             !InVoid)
@@ -377,7 +377,7 @@ public class SujinhoEnemy : Enemy
                     if (_distance.x > 0.0f)
                     {
                         bool _distanceReached = false;
-                        // The hysteresis matches the other enemy: the enemy approaches to
+                        // The hysteresis matches the other enemies: the enemy approaches to
                         // f_minAttackDistance, then keeps punching within f_maxAttackDistance.
                         if (!b_makeAttack)
                         {
