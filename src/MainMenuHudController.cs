@@ -1304,7 +1304,7 @@ public class MainMenuHudController : MonoBehaviour
         {
             // Slots in the first half of the list show the "Cima" marker, and the rest show
             // "Baixo". For example, with 8 slots, indices 0 to 3 use "Cima".
-            if (playerIndex < (int)(selectableCharacters.Count/2))
+            if (playerIndex < selectableCharacters.Count/2)
             {
                 selectCima.gameObject.SetActive(true);
                 selectBaixo.gameObject.SetActive(false);
@@ -1575,7 +1575,7 @@ public class MainMenuHudController : MonoBehaviour
         if (selectableCharacters.Count % 2 == 0)
         {
             // Move half to left.
-            int firstElements = (int)(selectableCharacters.Count / 2);
+            int firstElements = selectableCharacters.Count / 2;
             for (int i = 0; i < firstElements; i++)
             {
                 iTween.MoveTo(selectableCharacters[i].gameObject, 
@@ -1596,7 +1596,7 @@ public class MainMenuHudController : MonoBehaviour
         else
         {
             // Move half to left.
-            int firstElements = (int)((selectableCharacters.Count - 1) / 2);
+            int firstElements = (selectableCharacters.Count - 1) / 2;
             for (int i = 0; i < firstElements; i++)
             {
                 iTween.MoveTo(selectableCharacters[i].gameObject, 
