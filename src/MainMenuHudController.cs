@@ -350,7 +350,7 @@ public class MainMenuHudController : MonoBehaviour
                     }
 
                     // If the selection was sent from touching one button, we go directly to chara select.,
-                    if (currentSelectionIndex == 0)
+                    if (currentSelectionIndex == mainMenuId_CharSelect)
                     {
                         // Because && binds tighter than ||, a touch tap always takes this branch,
                         // even if player one has already joined.
@@ -2466,32 +2466,32 @@ public class MainMenuHudController : MonoBehaviour
     {
         // The touch handlers set the index and raise the tap flag. InputControl treats the tap as
         // a confirm on the same update.
-        currentSelectionIndex = 0;
+        currentSelectionIndex = mainMenuId_CharSelect;
         didButtonTap = true;
     }
 
     private void OnTouchOptionsBtn()
     {
-        currentSelectionIndex = 1;
+        currentSelectionIndex = mainMenuId_Options;
         didButtonTap = true;
         Debug.Log("Options");
     }
 
     private void OnTouchInstructionsBtn()
     {
-        currentSelectionIndex = 2;
+        currentSelectionIndex = mainMenuId_Controls;
         didButtonTap = true;
     }
 
     private void OnTouchCreditsBtn()
     {
-        currentSelectionIndex = 3;
+        currentSelectionIndex = mainMenuId_Credits;
         didButtonTap = true;
     }
 
     private void OnTouchExitBtn()
     {
-        currentSelectionIndex = 4;
+        currentSelectionIndex = mainMenuId_Exit;
         didButtonTap = true;
     }
 
