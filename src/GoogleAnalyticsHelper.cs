@@ -65,11 +65,11 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 		long random = UnityEngine.Random.Range(1000000000, 2000000000);
 		long date = GetEpochTime();
 		
-		string c2 = "%3D";
+		string equalsSign = "%3D";
 		string pipe = "%7C";
 		
 		string cookie = rand + "." + random + "." + date + "." + date + "." + date + ".2" + WWW.EscapeURL(";") + WWW.EscapeURL("+");
-		string cookie2 = "utmcsr" + c2 + "(direct)" + pipe + "utmccn" + c2 + "(direct)" + pipe + "utmcmd" + c2 + "(none)" + WWW.EscapeURL(";");
+		string cookie2 = "utmcsr" + equalsSign + "(direct)" + pipe + "utmccn" + equalsSign + "(direct)" + pipe + "utmcmd" + equalsSign + "(none)" + WWW.EscapeURL(";");
 		string cookie_both = rand + "." + date + "2.2.2." + cookie2;
 		
 		// An empty page name falls back to the current scene name.
@@ -92,7 +92,7 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 		requestParams.Add("utmr", "-");
 		requestParams.Add("utmp", page);
 		requestParams.Add("utmac", accountid);
-		requestParams.Add("utmcc", "__utma" + c2 + cookie + "__utmz" + c2 + cookie_both);
+		requestParams.Add("utmcc", "__utma" + equalsSign + cookie + "__utmz" + equalsSign + cookie_both);
 		
 		// The event part is added only when category and action are both present; the value goes
 		// out only together with a label.
