@@ -130,8 +130,8 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 	static long GetEpochTime()
 	{
 		DateTime dtNow = DateTime.Now;
-		DateTime result = Convert.ToDateTime("1/1/1970 0:00:00 AM");
-		TimeSpan elapsedTime = dtNow.Subtract(result);
+		DateTime epochStart = Convert.ToDateTime("1/1/1970 0:00:00 AM");
+		TimeSpan elapsedTime = dtNow.Subtract(epochStart);
 		// Whole seconds from 1970 in local time, not UTC.
 		long EpochTime = ((elapsedTime.Days * 24 + elapsedTime.Hours) * 60 + elapsedTime.Minutes) * 60 + elapsedTime.Seconds;
 		
