@@ -100,8 +100,8 @@ public class CheckCharacterServer : MonoBehaviour {
 
                         // Once a character is stored as unlocked, the server reply can no longer
                         // lock it again.
-                        int locked = PlayerPrefs.GetInt(s_id, 0);
-                        if (locked == 0) {
+                        int unlocked = PlayerPrefs.GetInt(s_id, 0);
+                        if (unlocked == 0) {
                             for (int j = 0; j < GlobalInfo.Instance().GetSelectableCharactersList().Count; j++) {
                                 // Only ids that fall inside the selectable list are applied, so
                                 // ids outside the list are ignored.
