@@ -39,7 +39,7 @@ public class GlobalUtils {
 		// The uint cast is meant for non-negative input.
 		uint minutes  = (uint)seconds / 60;
 		uint secs = (uint)seconds % 60;
-		double milliseconds = System.Math.Truncate((seconds - System.Math.Truncate(seconds)) * 100);
+		double hundredths = System.Math.Truncate((seconds - System.Math.Truncate(seconds)) * 100);
 		
 		string timeText = string.Empty;
 		
@@ -55,11 +55,11 @@ public class GlobalUtils {
 		
 		timeText += secs.ToString() + ":";
 		
-		if(milliseconds < 10) {
+		if(hundredths < 10) {
 			timeText += "0";	
 		}
 		
-		timeText += milliseconds.ToString();
+		timeText += hundredths.ToString();
 		
 		return timeText;
 	}
