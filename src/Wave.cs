@@ -467,14 +467,14 @@ public class Wave : EnvironmentEventTrigger
 								}
 							}
 							
-							currentEnemy = (Enemy)CreateEnemy(validEnemy);
+							currentEnemy = CreateEnemy(validEnemy);
 							StageController.Instance().GetCurrentEnemyList().Add(currentEnemy);
 						}
 					}
 					else
 					{
 						int index2 = Random.Range(0, spawEnemies.Count);
-						currentEnemy = (Enemy)CreateEnemy(spawEnemies[index2]);
+						currentEnemy = CreateEnemy(spawEnemies[index2]);
 						StageController.Instance().GetCurrentEnemyList().Add(currentEnemy);
 					}
 					
@@ -519,7 +519,7 @@ public class Wave : EnvironmentEventTrigger
 					Enemy currentEnemy = null;
 					if(!b_randomCreation)
 					{
-						currentEnemy = (Enemy)CreateEnemy(spawEnemies[0]);
+						currentEnemy = CreateEnemy(spawEnemies[0]);
 						StageController.Instance().GetCurrentEnemyList().Add(currentEnemy);
 						spawEnemies.RemoveAt(0);
 					}
@@ -527,7 +527,7 @@ public class Wave : EnvironmentEventTrigger
 					{
 						int index = Random.Range(0, spawEnemies.Count);
 						Debug.Log("INDEX = " + index + " COUNT = " + StageController.Instance().GetCurrentEnemyList().Count);
-						currentEnemy = (Enemy)CreateEnemy(spawEnemies[index]);
+						currentEnemy = CreateEnemy(spawEnemies[index]);
 						StageController.Instance().GetCurrentEnemyList().Add(currentEnemy);
 						spawEnemies.RemoveAt(index);
 					}
