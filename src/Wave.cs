@@ -473,8 +473,8 @@ public class Wave : EnvironmentEventTrigger
 					}
 					else
 					{
-						int index2 = Random.Range(0, spawEnemies.Count);
-						currentEnemy = CreateEnemy(spawEnemies[index2]);
+						int randomIndex = Random.Range(0, spawEnemies.Count);
+						currentEnemy = CreateEnemy(spawEnemies[randomIndex]);
 						StageController.Instance().GetCurrentEnemyList().Add(currentEnemy);
 					}
 					
