@@ -201,29 +201,29 @@ public class EscortEvent : EnvironmentEventTrigger {
 				if (wave_firstWave == null) {
 					break;
 				}
-				Enemy go_enemy = wave_firstWave.CreateEnemy(enemies[i]);
+				Enemy enemy = wave_firstWave.CreateEnemy(enemies[i]);
 				// Enemy i only gets spawn point i; extra enemies beyond the points are created but
 				// not placed or tracked.
-				if ((go_enemy != null) && (i < array_initialSpawnPoints.Length)){
-					go_enemy.transform.position = array_initialSpawnPoints[i].transform.position;
+				if ((enemy != null) && (i < array_initialSpawnPoints.Length)){
+					enemy.transform.position = array_initialSpawnPoints[i].transform.position;
 					switch(i) {
 					case 0:
 						if (movePlayer_enemy1 != null) {
-							movePlayer_enemy1.playerController_controller = go_enemy.GetPlayerController();
+							movePlayer_enemy1.playerController_controller = enemy.GetPlayerController();
 						}
 						break;
 					case 1:
 						if (movePlayer_enemy2 != null) {
-							movePlayer_enemy2.playerController_controller = go_enemy.GetPlayerController();
+							movePlayer_enemy2.playerController_controller = enemy.GetPlayerController();
 						}
 						break;
 					case 2:
 						if (movePlayer_enemy3 != null) {
-							movePlayer_enemy3.playerController_controller = go_enemy.GetPlayerController();
+							movePlayer_enemy3.playerController_controller = enemy.GetPlayerController();
 						}
 						break;
 					}
-					wave_firstWave.list_sceneEnemies.Add(go_enemy);
+					wave_firstWave.list_sceneEnemies.Add(enemy);
 				}
 			}
 
