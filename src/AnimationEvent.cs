@@ -104,13 +104,13 @@ public class AnimationEvent : EventBase {
 		}
 	}
 	
-	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num) {
+	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNum) {
 		// Unsubscribes only on the EndEvent frame, so earlier tagged frames leave it listening and a
 		// looping or replayed clip cannot complete the event again.
-		if (clip.GetFrame(num).eventInfo == "EndEvent") {
+		if (clip.GetFrame(frameNum).eventInfo == "EndEvent") {
 			sprAnim_animator.AnimationEventTriggered -= new System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>(AnimationTrigger);
 		}
-		tk2dSpriteAnimationFrame frame = clip.GetFrame(num);
+		tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNum);
 		if (frame.eventInfo == "EndEvent" && !b_goToNextEventAfterStart) {
 			CompleteEvent();
 		}
