@@ -15,33 +15,33 @@ public class DispatcherTrigger : EnvironmentEventTrigger
 
     protected override void InCameraFrustom()
     {
-        foreach (var variable in list_inFrustumDispatcher)
+        foreach (var listener in list_inFrustumDispatcher)
         {
-            variable.CallMessage();
+            listener.CallMessage();
         }
     }
 
     protected override void OutCameraFrustom()
     {
-        foreach (var variable in list_outFrustumDispatcher)
+        foreach (var listener in list_outFrustumDispatcher)
         {
-            variable.CallMessage();
+            listener.CallMessage();
         }
     }
 
     protected override void InRange()
     {
-        foreach (var variable in list_inRangeDispatcher)
+        foreach (var listener in list_inRangeDispatcher)
         {
-            variable.CallMessage();
+            listener.CallMessage();
         }
     }
 
     protected override void OutOfRange()
     {
-        foreach (var variable in list_outRangeDispatcher)
+        foreach (var listener in list_outRangeDispatcher)
         {
-            variable.CallMessage();
+            listener.CallMessage();
         }
     }
 
