@@ -3808,9 +3808,9 @@ public class PlayerController : MonoBehaviour {
 	/// Handles frame events. "AttackVelocityTrigger" sets the attack push from the frame's float.
 	/// "AttackEndTrigger" plays the miss swing early, and only once.
 	/// </summary>
-	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num)
+	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNum)
 	{
-		tk2dSpriteAnimationFrame frame = clip.GetFrame(num);
+		tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNum);
 		
 		if(frame.eventInfo == "AttackVelocityTrigger")
 		{

@@ -66,9 +66,9 @@ public class SapoEnemy : Enemy
     }
 
     #region Event Triggers
-    public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num)
+    public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNum)
     {
-        tk2dSpriteAnimationFrame frame = clip.GetFrame(num);
+        tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNum);
 
         if (frame.eventInfo == "Block")
         {

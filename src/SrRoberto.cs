@@ -118,9 +118,9 @@ public class SrRoberto : EnvironmentEventTrigger
 	/// <summary>
 	/// Plays glass sounds on named animation frame events of the shop animation.
 	/// </summary>
-	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num)
+	public void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNum)
 	{
-		tk2dSpriteAnimationFrame frame = clip.GetFrame(num) ;
+		tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNum) ;
 
 		if (frame.eventInfo == "Batida_No_Vidro")
 		{

@@ -795,8 +795,8 @@ public class StageController : MonoBehaviour {
         }
     }
 
-    void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int num) {
-        tk2dSpriteAnimationFrame frame = clip.GetFrame(num);
+    void AnimationTrigger(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNum) {
+        tk2dSpriteAnimationFrame frame = clip.GetFrame(frameNum);
         // The "SpecialEffect" frame event lets enemies animate again and shows the visual effect
         // of the special on them, before the actual hit in SpecialEnd.
         if (frame.eventInfo == "SpecialEffect") {
